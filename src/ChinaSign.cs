@@ -65,7 +65,7 @@ public class ChinaSign : MonoBehaviour {
         if (sIcon.Split('|').Length == 2)
         {
             RewardObjF.transform.localPosition = RewardObjF.transform.localPosition + new Vector3(50, 0, 0);
-            RewardObjF.GetComponent<GridLayoutGroup>().spacing.Set(-130,0);
+            RewardObjF.GetComponent<GridLayoutGroup>().spacing = new Vector2(-130, 0);
         }
     }
 

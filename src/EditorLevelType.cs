@@ -175,8 +175,8 @@ public class EditorLevelType : MonoBehaviour
 
 
         // A single target fills one of three fixed input fields keyed by "CO1", "A_1_1" or "CHO".
-        // Any other single key is ignored, and the order slots are left as they were.
-        if (Singleton<LevelManager>.Instance.ObjTarget.Count == 1)
+        // Any other single key that is not a piece is ignored; a single piece goes to the order slots.
+        if (Singleton<LevelManager>.Instance.ObjTarget.Count == 1 && (Singleton<LevelManager>.Instance.ObjTarget[0].key == "CHO" || !Singleton<DataManager>.Instance.dDataGameObj.ContainsKey(Singleton<LevelManager>.Instance.ObjTarget[0].key)))
         {
             if (Singleton<LevelManager>.Instance.ObjTarget[0].key == "CO1") {
 

@@ -29,6 +29,9 @@ public class GameActivity : MonoBehaviour
                 // Rows missing "typeid" or "power", or holding a non-numeric key, throw and are
                 // skipped by the empty catch, so one bad row never stops the scan.
                 string typeid = kvp.Value["typeid"].ToString();
+                // Every row of the table is a promotion on offer; the selection below keeps only
+                // those with an order above 0.
+                LActivateNumber.Add(int.Parse(kvp.Key));
                 if (typeid == "70")
                 {
                     infinite_power_id = int.Parse(kvp.Key);
@@ -72,6 +75,7 @@ public class GameActivity : MonoBehaviour
         }
         activity = this;
         DontDestroyOnLoad(this);
+        IEStart();
     }
 
     /// <summary>

@@ -229,10 +229,9 @@ public class GamePush : MonoBehaviour
                     int hour = int.Parse(iactivitytime);
                     int minute = 30;
                     int second = 30;
-                    // Adding days to the day field can exceed the length of the month, and the
-                    // DateTime constructor then throws near the end of a month.
-                    day += actday;
-                    NotificationMessage(message, year, month, day, hour, minute, second, false, i + 1);
+                    // The days are added to the date itself, so the end of a month carries over.
+                    nowTime = nowTime.AddDays(actday);
+                    NotificationMessage(message, nowTime.Year, nowTime.Month, nowTime.Day, hour, minute, second, false, i + 1);
                 }
 
             }
@@ -316,7 +315,7 @@ public class GamePush : MonoBehaviour
     /// </summary>
     public void PushPowerTip()
     {
-        // Scheduled at most once per instance, since the flag is never reset here.
+        // Scheduled once per stay in the background; the flag is cleared when resume cancels it.
         if (bPowerPush)
             return;
 
@@ -327,10 +326,10 @@ public class GamePush : MonoBehaviour
         if (infinite_power > 0)
         {
             // Infinite lives count as full, so no restore reminder is sent.
-            temkp1 = 5;
+            temkp1 = Singleton<DataManager>.Instance.iLoveMaxAll;
         }
 
-        if (temkp1 >= 5)
+        if (temkp1 >= Singleton<DataManager>.Instance.iLoveMaxAll)
         {
             return;
         }
@@ -436,6 +435,7 @@ public class GamePush : MonoBehaviour
         }
         else
         {
+            bPowerPush = false;
             CleanNotification();
         }
     }

@@ -417,27 +417,27 @@ public class LevelEditor : MonoBehaviour
                     index = 25;
                 }
 
-                if (_key == "SZ11")
+                if (_key == "SZ1")
                 {
                     index = 26;
                 }
 
-                if (_key == "SZ21")
+                if (_key == "SZ2")
                 {
                     index = 30;
                 }
 
-                if (_key == "SZ31")
+                if (_key == "SZ3")
                 {
                     index = 34;
                 }
 
-                if (_key == "SZ41")
+                if (_key == "SZ4")
                 {
                     index = 38;
                 }
 
-                if (_key == "SZB1")
+                if (_key == "SZB")
                 {
                     index = 42;
                 }
@@ -1228,9 +1228,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteSub()
     {
         //sub
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (CellObjArray[row, col])
                 {
@@ -1280,9 +1280,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteObj()
     {
         //object
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (CandyObjArray[row, col])
                 {
@@ -1331,9 +1331,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteSkill()
     {
         //object
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (CandyObjSkillArray[row, col])
                 {
@@ -1383,9 +1383,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteCandyDrop()
     {
         //object
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (CandyObjDropArray[row, col])
                 {
@@ -1434,9 +1434,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteIce()
     {
         // ice.
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (IceArray[row, col])
                 {
@@ -1516,9 +1516,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteTransfer()
     {
         // transfer.
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (BeltArray[row, col])
                 {
@@ -1573,9 +1573,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteBarrier()
     {
         // Barrier.
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (BarrierArray[row, col])
                 {
@@ -1993,9 +1993,9 @@ public class LevelEditor : MonoBehaviour
     public void deleteTop()
     {
         //Top.
-        for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
+        for (int row = 0; row < mRow; row++)
         {
-            for (int col = 0; col < Singleton<LevelManager>.Instance.GribVisibleSize.width; col++)
+            for (int col = 0; col < mCol; col++)
             {
                 if (TopArray[row, col])
                 {
@@ -2455,7 +2455,7 @@ public class LevelEditor : MonoBehaviour
                     // This reverses the +10 applied to "I" tops in LoadLevel. For example, file
                     // index 3 loads as 13 and is saved back as 3.
                     int index = TopArray[(iMaxRows - 1) - a, b].Index;
-                    if (index > 10)
+                    if (index > 10 && TopArray[(iMaxRows - 1) - a, b].Key == "I")
                     {
                         index = index - 10;
                     }

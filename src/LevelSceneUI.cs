@@ -765,6 +765,7 @@ public class LevelSceneUI : MonoBehaviour
         {
             iNowQiandao = Singleton<DataManager>.Instance.GetDBKey("DB_GGQianDaoBooL" + nowTime, 0);
             nowTime = Util.GetNowTime_Day();
+            StartCoroutine(UpdatIEtr());
             int iB = Singleton<DataManager>.Instance.GetDBKey("DB_ChallengeOpen", 0);
             // The challenge button appears only when the stored flag equals 1. ResChallenge then
             // decides whether its inner marker shows.
@@ -817,6 +818,7 @@ public class LevelSceneUI : MonoBehaviour
         // children with the states set above.
         this.gameObject.SetActive(false);
         this.gameObject.SetActive(true);
+        loadActivity();
         if (Singleton<DataManager>.Instance.ChangeSceneType == EnumSceneType.GameScene)
         {
             TopPanel.SetActive(false);
@@ -1180,7 +1182,7 @@ public class LevelSceneUI : MonoBehaviour
         int iGold = int.Parse(Singleton<UserManager>.Instance.getGold().ToString());
         // If the gold dropped below iNowGold, both loops are skipped and the label is left
         // unchanged, apart from the snap of iNowGold.
-        for (int i = iNowGold; i <= iGold; i = i + iPercentage)
+        for (int i = iNowGold; iPercentage > 0 && i <= iGold; i = i + iPercentage)
         {
             isUpdate = true;
             yield return new WaitForSeconds(0.001f);

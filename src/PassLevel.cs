@@ -457,11 +457,11 @@ public class PassLevel : MonoBehaviour
 			InitSpritePos_Y();
 			if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.COMMON)
 			{
-				GamePanelUI.action.SetSprite_Num(_ShowiAllTarget);
+				GamePanelUI.action.SetSprite_Num(_ShowiAllTarget, 0f);
 			}
 			if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.TIGER)
 			{
-				GamePanelUI.action.SetSprite_Num(_ShowiAllTarget);
+				GamePanelUI.action.SetSprite_Num(_ShowiAllTarget, 0f);
 			}
 			GamePanelUI.action._Start();
 			StartCoroutine(_SpriteCreate());

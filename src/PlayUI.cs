@@ -258,6 +258,7 @@ public class PlayUI : BaseUI
                         Singleton<DataManager>.Instance.SaveDBKey("DB_OPenSaleKey4" + stime, iCount + 1);
                         CloseUI();
                         Singleton<DataManager>.Instance.iSaleKey = 4;
+                        Singleton<UIManager>.Instance.OpenUI(EnumUIType.SaleChinaUI);
                     }
                     else
                     {

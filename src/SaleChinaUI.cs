@@ -136,7 +136,7 @@ public class SaleChinaUI : BaseUI
         if (fuhuolist.Count > 0)
         {
 
-            BaseUIAnimation.action.ShowProp(fuhuolist, huofucount);
+            BaseUIAnimation.action.ShowProp(fuhuolist, huofucount, gameObject);
         }
         LevelSceneUI.action.RefreshUI();
         LevelSceneUI.action.ResBtnChina();
@@ -173,7 +173,7 @@ public class SaleChinaUI : BaseUI
         if (fuhuolist.Count > 0)
         {
 
-            BaseUIAnimation.action.ShowProp(fuhuolist, huofucount);
+            BaseUIAnimation.action.ShowProp(fuhuolist, huofucount, gameObject);
         }
         LevelSceneUI.action.RefreshUI();
     }

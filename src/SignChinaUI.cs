@@ -163,6 +163,8 @@ public class SignChinaUI: BaseUI
         {
             ClickSign(i);
         }
+        // RewardID grants after 0.5 s on this panel, so the close waits for it.
+        yield return new WaitForSeconds(3f);
         CloseUI(false);
     }
     IEnumerator Call_CloseUI(float time)

@@ -213,9 +213,8 @@ public class SkillLevel : MonoBehaviour
                      || (obj.candy.Key == "A" && candy.candy.Key == "A_B") || (obj.candy.Key == "B" && candy.candy.Key == "B_B")
                         || (obj.candy.Key == "C" && candy.candy.Key == "C_B") || (obj.candy.Key == "D" && candy.candy.Key == "D_B") || (obj.candy.Key == "E" && candy.candy.Key == "E_B") || (obj.candy.Key == "F" && candy.candy.Key == "F_B"))
                 {
-                    // A matching piece with CandyType above 6 ends the scan of the current inner
-                    // loop, not just that one cell.
-                    if (candy.candy.CandyType > 6) break;
+                    // A matching piece with CandyType above 6 is skipped; the rest of the column is still scanned.
+                    if (candy.candy.CandyType > 6) continue;
                     CandyObj mObj = (CandyObj)CandySpawner.spawn.CandyObjArray.GetValue(column, row);
                     if (mObj)
                     {
@@ -563,7 +562,7 @@ public class SkillLevel : MonoBehaviour
                         || (key == "C" && mObj.candy.Key == "C_B") || (key == "D" && mObj.candy.Key == "D_B")  || (key == "E" && mObj.candy.Key == "E_B") || (key == "F" && mObj.candy.Key == "F_B")
                     )
                 {
-                    if (mObj.candy.CandyType > 6) break;
+                    if (mObj.candy.CandyType > 6) continue;
                     // The chosen piece itself is skipped here and removed after the loop, half a
                     // second after the last launch.
                     if (candy.candy.Position.x == mObj.candy.Position.x && candy.candy.Position.y == mObj.candy.Position.y) continue;

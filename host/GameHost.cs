@@ -1,0 +1,173 @@
+// The start: this console host plays the part of the Unity player. It registers the game's scenes
+// with the engine stand-in, loads MainScene, runs frames and passes a player's actions on.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameHost
+{
+    public bool Finished { get; private set; }
+
+    /// <summary>Boots the game with its saves in persistentPath, as the player starts the app.</summary>
+    public GameHost(string persistentPath, bool china = false)
+    {
+        Directory.CreateDirectory(persistentPath);
+        EngineHost.Reset(AppContext.BaseDirectory, persistentPath);
+        EngineHost.QuitRequested = false;
+        ForgetSingletons();
+        InitGame.isChina = china;
+        EngineHost.RegisterScene("MainScene", Scenes.MainScene);
+        EngineHost.RegisterScene("LevelScene", Scenes.LevelScene);
+        EngineHost.RegisterScene("GameScene", Scenes.GameScene);
+        EngineHost.RegisterScene("LevelEditor", Scenes.LevelEditor);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainScene");
+        EngineHost.Step();
+    }
+
+    /// <summary>A new run starts with new managers, as a new process would.</summary>
+    static void ForgetSingletons()
+    {
+        foreach (Type t in typeof(InitGame).Assembly.GetTypes())
+        {
+            Type b = t.BaseType;
+            if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                b.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+    }
+
+    /// <summary>Runs one line of the player's input (see README).</summary>
+    public void Run(string line)
+    {
+        string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0 || parts[0].StartsWith("#")) return;
+        string[] args = parts.Skip(1).ToArray();
+        switch (parts[0])
+        {
+            case "wait": EngineHost.RunSeconds(Num(args[0])); break;
+            case "call": Call(args[0], args.Skip(1).ToArray()); break;
+            case "tap": Tap(args); break;
+            case "drag": Drag(args); break;
+            case "show": Show(args.Length > 0 ? args[0] : null); break;
+            case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.Step(); break;
+            case "pause": EngineHost.SendApplicationPause(true); EngineHost.Step(); break;
+            case "resume": EngineHost.SendApplicationPause(false); EngineHost.Step(); break;
+            case "quit": Finished = true; break;
+            default: EngineHost.Output("unknown command: " + parts[0]); break;
+        }
+        if (EngineHost.QuitRequested) Finished = true;
+    }
+
+    static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>What a Button's OnClick in the prefab would call, on the active component of that type.</summary>
+    void Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        Component comp = EngineHost.AllObjects().Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.GetComponents<Component>())
+            .LastOrDefault(c => c != null && c.GetType().Name == typeName);
+        if (comp == null) { EngineHost.Output("call: no active " + typeName); return; }
+        MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
+        if (m == null) { EngineHost.Output("call: " + typeName + " has no " + methodName + " taking " + args.Length); return; }
+        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        m.Invoke(comp, values);
+        EngineHost.Step();
+    }
+
+    static object Convert(string s, Type t)
+    {
+        if (t.IsEnum) return Enum.Parse(t, s);
+        if (t == typeof(GameObject)) return GameObject.Find(s);
+        return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>A point "X Y" on the screen, or the screen point of the named active object.</summary>
+    Vector3 Point(string[] args, ref int i)
+    {
+        if (float.TryParse(args[i], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
+        {
+            float y = Num(args[i + 1]);
+            i += 2;
+            return new Vector3(x, y, 0);
+        }
+        GameObject go = Named(args[i++]);
+        if (go == null) throw new ArgumentException("no active object named " + args[i - 1]);
+        return Camera.main.WorldToScreenPoint(go.transform.position);
+    }
+
+    static GameObject Named(string name)
+    {
+        return EngineHost.AllObjects().LastOrDefault(o => o.activeInHierarchy && o.name == name);
+    }
+
+    void Tap(string[] args)
+    {
+        if (args.Length == 1)
+        {
+            GameObject go = Named(args[0]);
+            Button button = go != null ? go.GetComponent<Button>() : null;
+            if (button != null)
+            {
+                button.onClick.Invoke();
+                EngineHost.Step();
+                return;
+            }
+        }
+        int i = 0;
+        Vector3 p = Point(args, ref i);
+        EngineHost.SetMouse(p, true);
+        EngineHost.Step();
+        EngineHost.SetMouse(p, false);
+        EngineHost.Step();
+    }
+
+    void Drag(string[] args)
+    {
+        int i = 0;
+        Vector3 a = Point(args, ref i), b = Point(args, ref i);
+        EngineHost.SetMouse(a, true);
+        EngineHost.Step();
+        for (int k = 1; k <= 5; k++)
+        {
+            EngineHost.SetMouse(Vector3.Lerp(a, b, k / 5f), true);
+            EngineHost.Step();
+        }
+        EngineHost.SetMouse(b, false);
+        EngineHost.Step();
+    }
+
+    /// <summary>Prints the active objects (under NAME): their names, texts and sprites.</summary>
+    public void Show(string under)
+    {
+        var sb = new StringBuilder("scene " + EngineHost.ActiveSceneName + "\n");
+        IEnumerable<GameObject> roots = under == null
+            ? EngineHost.AllObjects().Where(o => o.transform.parent == null)
+            : EngineHost.AllObjects().Where(o => o.name == under);
+        foreach (GameObject root in roots) Print(root, 0, sb);
+        EngineHost.Output(sb.ToString().TrimEnd());
+    }
+
+    static void Print(GameObject go, int depth, StringBuilder sb)
+    {
+        if (!go.activeInHierarchy) return;
+        sb.Append(new string(' ', depth * 2)).Append(go.name);
+        Text text = go.GetComponent<Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        TMPro.TMP_Text tmp = go.GetComponent<TMPro.TMP_Text>();
+        if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.sprite != null) sb.Append(" [").Append(image.sprite.name).Append(']');
+        SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
+        if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
+        sb.Append('\n');
+        for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, depth + 1, sb);
+    }
+}

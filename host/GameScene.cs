@@ -1,0 +1,76 @@
+// GameScene's setup: what the Unity scene held (the camera, the Canvas the game panels open under, the board
+// and the scene's scripts that the code reaches by their statics), and the piece prefab template, whose
+// project components the code never asks for by type (CandySpawner only instantiates it).
+// GameLogic is added last: its Start builds the level on the spawners that the others' Awake published.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static void GameScene()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>().orthographic = true;
+
+        // Panels opened by UIManager (GamePanelUI, ReadyGoUI, the win and lose panels) go under "Canvas".
+        GameObject canvas = new GameObject("Canvas");
+        canvas.AddComponent<Canvas>();
+
+        new GameObject("BaseUIAnimation").AddComponent<BaseUIAnimation>();
+        new GameObject("GameController").AddComponent<GameController>();
+
+        // The board: pieces, cells and tops are placed by row and column under this object (0.76 a cell);
+        // row 0, column 0 sits at the lower left so that a 9 x 9 board fits the screen.
+        GameObject board = new GameObject("CandyParent");
+        board.transform.localPosition = new Vector3(-2.66f, -3.5f, 0f);
+
+        CandySpawner spawner = new GameObject("CandySpawner").AddComponent<CandySpawner>();
+        spawner.CandyParent = board;
+        spawner.CandyPrefab = CandyPrefab();
+
+        new GameObject("DropController").AddComponent<DropController>();
+        new GameObject("RemoveControlle").AddComponent<RemoveControlle>();
+        new GameObject("SkillController").AddComponent<SkillController>();
+        new GameObject("GribSpawner").AddComponent<GribSpawner>();
+        new GameObject("TopSpawner").AddComponent<TopSpawner>();
+        new GameObject("EffectSpawner").AddComponent<EffectSpawner>();
+        new GameObject("CandyShuffleParent").AddComponent<CandyShuffleParent>();
+        new GameObject("GameUI").AddComponent<GameUI>();
+        new GameObject("SkillBg").AddComponent<SkillBg>();
+        new GameObject("pandaSkill").AddComponent<pandaSkill>();
+        new GameObject("Guide").AddComponent<Guide>();
+        new GameObject("SkillLevel").AddComponent<SkillLevel>();
+
+        PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();
+        pass.CandyParent = board;
+
+        GameLogic logic = new GameObject("GameLogic").AddComponent<GameLogic>();
+        logic.mainCameraS = cam;
+    }
+
+    /// <summary>
+    /// The piece: CandyObj and a box collider (one cell) on the root, and the "render" child with the
+    /// SpriteRenderer and the CandyObjAnim that animates it.
+    /// </summary>
+    static GameObject CandyPrefab()
+    {
+        GameObject piece = new GameObject("CandyObj");
+        Resources.RegisterPrefab("Prefabs/CandyObj", piece);
+        piece.AddComponent<BoxCollider2D>().size = new Vector2(0.76f, 0.76f);
+
+        GameObject render = new GameObject("render");
+        render.transform.SetParent(piece.transform, false);
+        render.AddComponent<SpriteRenderer>().sortingOrder = 2;
+
+        CandyObj candy = piece.AddComponent<CandyObj>();
+        Object.DestroyImmediate(candy.render);
+        Object.DestroyImmediate(candy.candyObjAnim.gameObject);
+        candy.render = render;
+
+        CandyObjAnim anim = render.AddComponent<CandyObjAnim>();
+        Object.DestroyImmediate(anim.candyObjScript.gameObject);
+        anim.candyObjScript = candy;
+        candy.candyObjAnim = anim;
+        return piece;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum AnimationStyle
+{
+	CandyCrash = 0,
+	CookieJam
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum CandyStyle
+{
+	Hard = 0,
+	Soft
+}

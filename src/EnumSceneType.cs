@@ -1,0 +1,10 @@
+using System;
+
+public enum EnumSceneType
+{
+	None,
+	MainScene,
+	LevelScene,
+	GameScene,
+	LevelEditor
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum LevelsType
+{
+	COMMON = 1,
+	TIGER = 2,
+	WOLF = 3
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MoveType
+{
+	NONE = 0,
+	UP,
+	DOWN,
+	lEFT,
+	RIGHT
+}

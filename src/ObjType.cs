@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ObjType
+{
+	NONE = 0,
+	CANDY,
+	ICE,
+	BARRIER,
+	TOP
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum OrientationType
+{
+	NONE = 0,
+	UP,
+	DOWN,
+	LEFT,
+	RIGHT
+}

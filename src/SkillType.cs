@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public enum SkillType
+{
+	NONE = 0,
+	H_SKILL,
+	V_SKILL,
+	L_SKILL,
+	T_SKILL,
+	C_SKILL,
+	C_5_SKILL,
+	C_C_SKILL,
+	T_C_SKILL,
+	L_C_SKILL,
+	RANDOM_C_H_V_SKILL,
+	CROSS_SKILL,
+	CROSS_H3_SKILL,
+	METER_SKILL,
+	H3_SKILL,
+	V3_SKILL
+}

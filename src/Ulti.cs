@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 棋盘工具
+/// </summary>
+public class Ulti
+{
+    //格子的本地坐标：第0行在最下面，第0列在最左边，棋盘居中
+    public static Vector3 GetPositionByRowCol(int row, int col)
+    {
+        float x = (col - (Singleton<LevelManager>.Instance.GribVisibleSize.width - 1) / 2f) * DataManager.CandySzie;
+        float y = (row - (Singleton<LevelManager>.Instance.GribVisibleSize.height - 1) / 2f) * DataManager.CandySzie;
+        return new Vector3(x, y, 0);
+    }
+
+    //合并两个列表，去掉重复，再加上 obj
+    public static List<CandyObj> ListPlus(List<CandyObj> list1, List<CandyObj> list2, CandyObj obj)
+    {
+        List<CandyObj> list = new List<CandyObj>();
+        for (int i = 0; i < list1.Count; i++)
+        {
+            if (!list.Contains(list1[i]))
+            {
+                list.Add(list1[i]);
+            }
+        }
+        for (int i = 0; i < list2.Count; i++)
+        {
+            if (!list.Contains(list2[i]))
+            {
+                list.Add(list2[i]);
+            }
+        }
+        if (!list.Contains(obj))
+        {
+            list.Add(obj);
+        }
+        return list;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+public enum dDataType
+{
+	None,
+	dDataGameObj,
+	dDataGameBarrier,
+	dDataGameTop,
+	dDataGameSub,
+	dDataGameTransfer,
+	dDataIce
+}
