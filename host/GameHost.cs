@@ -75,9 +75,10 @@ public class GameHost
             .LastOrDefault(c => c != null && c.GetType().Name == typeName);
         if (comp == null) { EngineHost.Output("call: no active " + typeName); return; }
         MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
+            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length >= args.Length
+                && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
         if (m == null) { EngineHost.Output("call: " + typeName + " has no " + methodName + " taking " + args.Length); return; }
-        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         m.Invoke(comp, values);
         EngineHost.Step();
     }
@@ -103,6 +104,12 @@ public class GameHost
         return Camera.main.WorldToScreenPoint(go.transform.position);
     }
 
+    /// <summary>GetComponent that adds nothing to a placeholder.</summary>
+    static T Has<T>(GameObject go) where T : Component
+    {
+        return go.GetComponents<T>().FirstOrDefault();
+    }
+
     static GameObject Named(string name)
     {
         return EngineHost.AllObjects().LastOrDefault(o => o.activeInHierarchy && o.name == name);
@@ -113,7 +120,7 @@ public class GameHost
         if (args.Length == 1)
         {
             GameObject go = Named(args[0]);
-            Button button = go != null ? go.GetComponent<Button>() : null;
+            Button button = go != null ? Has<Button>(go) : null;
             if (button != null)
             {
                 button.onClick.Invoke();
@@ -159,13 +166,13 @@ public class GameHost
     {
         if (!go.activeInHierarchy) return;
         sb.Append(new string(' ', depth * 2)).Append(go.name);
-        Text text = go.GetComponent<Text>();
+        Text text = Has<Text>(go);
         if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
-        TMPro.TMP_Text tmp = go.GetComponent<TMPro.TMP_Text>();
+        TMPro.TMP_Text tmp = Has<TMPro.TMP_Text>(go);
         if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
-        Image image = go.GetComponent<Image>();
+        Image image = Has<Image>(go);
         if (image != null && image.sprite != null) sb.Append(" [").Append(image.sprite.name).Append(']');
-        SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
+        SpriteRenderer sr = Has<SpriteRenderer>(go);
         if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
         sb.Append('\n');
         for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, depth + 1, sb);

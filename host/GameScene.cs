@@ -20,9 +20,8 @@ public static partial class Scenes
         new GameObject("GameController").AddComponent<GameController>();
 
         // The board: pieces, cells and tops are placed by row and column under this object (0.76 a cell);
-        // row 0, column 0 sits at the lower left so that a 9 x 9 board fits the screen.
+        // GameLogic centres it for the level's size.
         GameObject board = new GameObject("CandyParent");
-        board.transform.localPosition = new Vector3(-2.66f, -3.5f, 0f);
 
         CandySpawner spawner = new GameObject("CandySpawner").AddComponent<CandySpawner>();
         spawner.CandyParent = board;

@@ -20,7 +20,8 @@ public static partial class Scenes
 
         GameObject map = new GameObject("LevelMapUI");
         map.transform.SetParent(canvas.transform, false);
-        map.AddComponent<LevelMapUI>();
+        // The scene holds the map's page list empty; InitMap adds the pages to it in order.
+        map.AddComponent<LevelMapUI>().LMapBaseScript = new System.Collections.Generic.List<MapBaseScript>();
 
         GameObject top = new GameObject("LevelSceneUI");
         top.transform.SetParent(canvas.transform, false);

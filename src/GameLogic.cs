@@ -17,6 +17,8 @@ public class GameLogic : MonoBehaviour
 
 	public GameObject mainCameraS;
 
+	public float BoardCenterY = -1f;	//棋盘中心的高度
+
 	private CandyObj mPressCandy;		//按下的棋子
 	private Vector3 mPressPos;			//按下的屏幕位置
 	private int mLastScore = -1;
@@ -40,6 +42,12 @@ public class GameLogic : MonoBehaviour
 		isUserMove = false;
 		Singleton<LevelManager>.Instance.LoadLevelData();
 		CalcScore._iCombo = 0;
+
+		// 棋盘大小每关不同：把棋盘放在屏幕中间偏下
+		int height = Singleton<LevelManager>.Instance.GribVisibleSize.height;
+		int width = Singleton<LevelManager>.Instance.GribVisibleSize.width;
+		Vector3 center = (Ulti.GetPositionByRowCol(0, 0) + Ulti.GetPositionByRowCol(height - 1, width - 1)) / 2f;
+		CandySpawner.spawn.CandyParent.transform.localPosition = new Vector3(-center.x, -center.y + BoardCenterY, 0);
 
 		GribSpawner.spawn.GribInit();
 		TopSpawner.spawn.TopInit();
@@ -95,7 +103,8 @@ public class GameLogic : MonoBehaviour
 		{
 			return false;
 		}
-		if (!PassLevel.action.isCanUseSkill(true))
+		// 棋盘还没静止：有棋子在动，或者还有连成线没消的
+		if (!PassLevel.action.isCanUseSkill(true) || RemoveControlle.Controlle.CheckThreeRemove())
 		{
 			return false;
 		}

@@ -33,9 +33,9 @@ public class SelcetLevel : MonoBehaviour
         LevelText.text = "" + iLevelID;
 
         int iStar = Singleton<DataManager>.Instance.GetDBKey("DB_LevelStar_" + iLevelID, 0);
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Star.Length; i++)
         {
-            Star[i].enabled = i < iStar;
+            Star[i].gameObject.SetActive(i < iStar);
         }
 
         int iNowPass = Singleton<UserManager>.Instance.iNowPassLevelID;
@@ -93,9 +93,9 @@ public class SelcetLevel : MonoBehaviour
     /// </summary>
     public void StarAni(int iStarCount)
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Star.Length; i++)
         {
-            Star[i].enabled = false;
+            Star[i].gameObject.SetActive(false);
         }
         StartCoroutine(IEStarAni(iStarCount));
     }
@@ -105,7 +105,7 @@ public class SelcetLevel : MonoBehaviour
         for (int i = 0; i < iStarCount && i < 3; i++)
         {
             yield return new WaitForSeconds(0.3f);
-            Star[i].enabled = true;
+            Star[i].gameObject.SetActive(true);
             BaseUIAnimation.action.StarAnimation(Star[i]);
         }
     }

@@ -25,6 +25,6 @@ public static class Play
 
     public static T Active<T>() where T : Component
     {
-        return EngineHost.AllObjects().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).LastOrDefault(c => c != null);
+        return EngineHost.AllObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).LastOrDefault();
     }
 }
