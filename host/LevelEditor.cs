@@ -27,25 +27,36 @@ public static partial class Scenes
         typeObj.transform.SetParent(canvas.transform, false);
         typeObj.SetActive(false);
         EditorLevelType levelType = typeObj.AddComponent<EditorLevelType>();
+        foreach (EditorLevelTypeObj slot in levelType.dindanArray) Object.DestroyImmediate(slot.gameObject);
+        foreach (EditorLevelTypeObj slot in levelType.laohuArray) Object.DestroyImmediate(slot.gameObject);
+        foreach (EditorLevelTypeObj slot in levelType.mubiaoArray) Object.DestroyImmediate(slot.gameObject);
         levelType.dindanArray = new EditorLevelTypeObj[0];
         levelType.laohuArray = new EditorLevelTypeObj[0];
         levelType.mubiaoArray = new EditorLevelTypeObj[0];
+        Object.DestroyImmediate(levelType.levelTypePrefab);
         levelType.levelTypePrefab = EditorLevelTypeObjPrefab();
 
         GameObject select = new GameObject("LevelSelect");
         select.transform.SetParent(canvas.transform, false);
         select.SetActive(false);
-        select.AddComponent<EditorLevelSelect>().mGameObj = EditorLevelSelectObjPrefab();
+        EditorLevelSelect picker = select.AddComponent<EditorLevelSelect>();
+        Object.DestroyImmediate(picker.mGameObj);
+        picker.mGameObj = EditorLevelSelectObjPrefab();
+        Object.DestroyImmediate(levelType.LevelSelect);
         levelType.LevelSelect = select;
         typeObj.SetActive(true);
 
-        // The editor: the board layers share one origin (0.76 a cell, row 0, column 0 at the lower left).
+        // The editor; its board layers share one origin at the centre of the screen (cells are placed by
+        // DataManager.GetPositionByRowCol, 0.76 a cell).
         GameObject editorGo = new GameObject("LevelEditor");
         editorGo.SetActive(false);
         LevelEditor editor = editorGo.AddComponent<LevelEditor>();
 
         GameObject board = new GameObject("Board");
-        board.transform.localPosition = new Vector3(-2.66f, -3.5f, 0f);
+        foreach (GameObject placeholder in new[] { editor.CellParent, editor.IceParent, editor.BeltParent,
+                     editor.BeltParent2, editor.BarrierParent, editor.CandyParent, editor.CandyDropParent,
+                     editor.TopParent, editor.CellPrefab, editor.IcePrefab, editor.mGameObj })
+            Object.DestroyImmediate(placeholder);
         editor.CellParent = EditorChild(board, "CellParent");
         editor.IceParent = EditorChild(board, "IceParent");
         editor.BeltParent = EditorChild(board, "BeltParent");
@@ -121,6 +132,7 @@ public static partial class Scenes
         Resources.RegisterPrefab("Prefabs/LevelEditor/EditorSelectObj", go);
         go.AddComponent<Image>();
         EditorSelectObj obj = go.AddComponent<EditorSelectObj>();
+        Object.DestroyImmediate(obj.sp.gameObject);   // initObj takes the button's own Image
         go.AddComponent<Button>().onClick.AddListener(obj.SelectObj);
         return go;
     }

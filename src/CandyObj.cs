@@ -22,6 +22,7 @@ public class CandyObj : MonoBehaviour
 	public int PicIndex;					//多格棋子中的序号，0为锚点
 
 	private bool bTips;
+	private Vector2 mNamePosition;
 
 	/// <summary>
 	/// 初始化棋子：key、格子、类型；iCreateSkillType 大于0时生成技能棋子
@@ -65,6 +66,7 @@ public class CandyObj : MonoBehaviour
 
 	void SetName()
 	{
+		mNamePosition = candy.Position;
 		gameObject.name = candy.Key + "_" + (int)candy.Position.x + "_" + (int)candy.Position.y;
 	}
 
@@ -260,7 +262,16 @@ public class CandyObj : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if (candy != null && candy.State == CandyState.REMOVE && !isUseQP)
+		if (candy == null)
+		{
+			return;
+		}
+		// 交换（CandySpawner.SwapCandyPosition）、洗牌会直接改 Position，名字跟着格子走
+		if (candy.Position != mNamePosition)
+		{
+			SetName();
+		}
+		if (candy.State == CandyState.REMOVE && !isUseQP)
 		{
 			Destroy();
 		}

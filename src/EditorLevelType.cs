@@ -174,11 +174,12 @@ public class EditorLevelType : MonoBehaviour
 	{
 
 
-        // A single target fills one of three fixed input fields keyed by "CO1", "A_1_1" or "CHO".
-        // Any other single key that is not a piece is ignored; a single piece goes to the order slots.
+        // A single target fills one of three fixed input fields keyed by "CO1" or the floor's "GD"
+        // (both counts are typed in inputbinggan), "A_1_1" or "CHO". Any other single key that is
+        // not a piece is ignored; a single piece goes to the order slots.
         if (Singleton<LevelManager>.Instance.ObjTarget.Count == 1 && (Singleton<LevelManager>.Instance.ObjTarget[0].key == "CHO" || !Singleton<DataManager>.Instance.dDataGameObj.ContainsKey(Singleton<LevelManager>.Instance.ObjTarget[0].key)))
         {
-            if (Singleton<LevelManager>.Instance.ObjTarget[0].key == "CO1") {
+            if (Singleton<LevelManager>.Instance.ObjTarget[0].key == "CO1" || Singleton<LevelManager>.Instance.ObjTarget[0].key == "GD") {
 
                 inputbinggan.text = Singleton<LevelManager>.Instance.ObjTarget[0].value +"";
 

@@ -22,6 +22,7 @@ public class GameLogic : MonoBehaviour
 	private CandyObj mPressCandy;		//按下的棋子
 	private Vector3 mPressPos;			//按下的屏幕位置
 	private int mLastScore = -1;
+	private float mIdleTime = 0;		//棋盘静止了多久
 
 	void Awake()
 	{
@@ -69,6 +70,15 @@ public class GameLogic : MonoBehaviour
 
 	void Update()
 	{
+		if (PassLevel.action != null && CandySpawner.spawn.CandyObjArray != null
+			&& PassLevel.action.isCanUseSkill(true) && !RemoveControlle.Controlle.CheckThreeRemove())
+		{
+			mIdleTime += Time.deltaTime;
+		}
+		else
+		{
+			mIdleTime = 0;
+		}
 		CandySelecter();
 		UpdateScore();
 	}
@@ -103,8 +113,8 @@ public class GameLogic : MonoBehaviour
 		{
 			return false;
 		}
-		// 棋盘还没静止：有棋子在动，或者还有连成线没消的
-		if (!PassLevel.action.isCanUseSkill(true) || RemoveControlle.Controlle.CheckThreeRemove())
+		// 棋盘静止一会（没有棋子在动、没有连成线没消的、空格子已经补上）才能交换
+		if (mIdleTime < 0.1f)
 		{
 			return false;
 		}

@@ -46,6 +46,7 @@ public class InitGame : MonoBehaviour
         new GameObject("GamePush").AddComponent<GamePush>();
         new GameObject("DebugManager").AddComponent<DebugManager>();
         new GameObject("FaceBookApi").AddComponent<FaceBookApi>();
+        new GameObject("PayManager").AddComponent<PayManager>();
     }
 
     void Update()

@@ -9,11 +9,11 @@ public class SkillBg : MonoBehaviour
 	public static SkillBg action;
 
 	public GameObject bg;				//图标的底板
-	public GameObject skill_spoon;		//勺子
-	public GameObject skill_dropper;	//吸管
-	public GameObject skill_brush;		//刷子
-	public GameObject skill_xipai;		//吸片机（重新洗牌）
-	public GameObject skill_cream;		//刷皮膜（变成技能棋子）
+	public GameObject Icon_spoon;		//勺子
+	public GameObject Icon_dropper;	//吸管
+	public GameObject Icon_brush;		//刷子
+	public GameObject Icon_xipai;		//吸片机（重新洗牌）
+	public GameObject Icon_cream;		//刷皮膜（变成技能棋子）
 
 	void Awake()
 	{
@@ -39,11 +39,11 @@ public class SkillBg : MonoBehaviour
 
 	private void HideSkillIcon()
 	{
-		skill_spoon.SetActive(false);
-		skill_dropper.SetActive(false);
-		skill_brush.SetActive(false);
-		skill_xipai.SetActive(false);
-		skill_cream.SetActive(false);
+		Icon_spoon.SetActive(false);
+		Icon_dropper.SetActive(false);
+		Icon_brush.SetActive(false);
+		Icon_xipai.SetActive(false);
+		Icon_cream.SetActive(false);
 	}
 
 	/// <summary>
@@ -55,23 +55,23 @@ public class SkillBg : MonoBehaviour
 		GameObject icon = null;
 		if (sktype == Put_SkillType.skill_spoon)
 		{
-			icon = skill_spoon;
+			icon = Icon_spoon;
 		}
 		else if (sktype == Put_SkillType.skill_dropper)
 		{
-			icon = skill_dropper;
+			icon = Icon_dropper;
 		}
 		else if (sktype == Put_SkillType.skill_brush)
 		{
-			icon = skill_brush;
+			icon = Icon_brush;
 		}
 		else if (sktype == Put_SkillType.skill_xipai)
 		{
-			icon = skill_xipai;
+			icon = Icon_xipai;
 		}
 		else if (sktype == Put_SkillType.skill_cream)
 		{
-			icon = skill_cream;
+			icon = Icon_cream;
 		}
 		icon.SetActive(true);
 		BaseUIAnimation.action.OpenSkillIcon(icon, null);

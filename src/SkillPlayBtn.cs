@@ -22,6 +22,11 @@ public class SkillPlayBtn : MonoBehaviour
         ResView();
     }
 
+    void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(ClickSkill);
+    }
+
     void Update()
     {
         if (iSkillID > 0)
