@@ -15,7 +15,7 @@ public class GameHost
     public bool Finished { get; private set; }
 
     /// <summary>Boots the game with its saves in persistentPath, as the player starts the app.</summary>
-    public GameHost(string persistentPath, bool china = false)
+    public GameHost(string persistentPath, bool china = false, string scene = "MainScene")
     {
         Directory.CreateDirectory(persistentPath);
         EngineHost.Reset(AppContext.BaseDirectory, persistentPath);
@@ -26,7 +26,7 @@ public class GameHost
         EngineHost.RegisterScene("LevelScene", Scenes.LevelScene);
         EngineHost.RegisterScene("GameScene", Scenes.GameScene);
         EngineHost.RegisterScene("LevelEditor", Scenes.LevelEditor);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("MainScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
         EngineHost.Step();
     }
 
@@ -53,6 +53,8 @@ public class GameHost
             case "call": Call(args[0], args.Skip(1).ToArray()); break;
             case "tap": Tap(args); break;
             case "drag": Drag(args); break;
+            case "type": Type(args[0], string.Join(" ", args.Skip(1))); break;
+            case "pick": Pick(args[0], int.Parse(args[1])); break;
             case "show": Show(args.Length > 0 ? args[0] : null); break;
             case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.Step(); break;
             case "pause": EngineHost.SendApplicationPause(true); EngineHost.Step(); break;
@@ -110,9 +112,33 @@ public class GameHost
         return go.GetComponents<T>().FirstOrDefault();
     }
 
+    /// <summary>The last active object of that name, or with NAME[k] the k-th (from 0).</summary>
     static GameObject Named(string name)
     {
-        return EngineHost.AllObjects().LastOrDefault(o => o.activeInHierarchy && o.name == name);
+        int k = -1, open = name.IndexOf('[');
+        if (open > 0 && name.EndsWith("]"))
+        {
+            k = int.Parse(name.Substring(open + 1, name.Length - open - 2));
+            name = name.Substring(0, open);
+        }
+        GameObject[] all = EngineHost.AllObjects().Where(o => o.activeInHierarchy && o.name == name).ToArray();
+        return k < 0 ? all.LastOrDefault() : all.ElementAtOrDefault(k);
+    }
+
+    /// <summary>The player types TEXT into the named input field.</summary>
+    void Type(string name, string text)
+    {
+        InputField field = Has<InputField>(Named(name));
+        field.text = text;
+        field.onEndEdit.Invoke(text);
+        EngineHost.Step();
+    }
+
+    /// <summary>The player picks entry INDEX of the named dropdown.</summary>
+    void Pick(string name, int index)
+    {
+        Has<Dropdown>(Named(name)).value = index;
+        EngineHost.Step();
     }
 
     void Tap(string[] args)

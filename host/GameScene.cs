@@ -2,6 +2,7 @@
 // and the scene's scripts that the code reaches by their statics), and the piece prefab template, whose
 // project components the code never asks for by type (CandySpawner only instantiates it).
 // GameLogic is added last: its Start builds the level on the spawners that the others' Awake published.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -40,8 +41,12 @@ public static partial class Scenes
         new GameObject("Guide").AddComponent<Guide>();
         new GameObject("SkillLevel").AddComponent<SkillLevel>();
 
+        // PassLevel's serialized lists start empty, as the scene saved them.
         PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();
         pass.CandyParent = board;
+        pass._ltmpMyPos = new List<Vector3>();
+        pass._ltmpMyPosTo = new List<Vector3>();
+        pass._ltmpMyPosIndex = new List<int>();
 
         GameLogic logic = new GameObject("GameLogic").AddComponent<GameLogic>();
         logic.mainCameraS = cam;

@@ -1,4 +1,4 @@
-// The start: `dotnet run --project host [--china] [--data DIR]` reads a player's actions from standard input.
+// The start: `dotnet run --project host [--china] [--data DIR] [--scene NAME]` reads a player's actions from standard input.
 using System;
 using System.IO;
 
@@ -10,7 +10,8 @@ public static class Program
         int d = Array.IndexOf(args, "--data");
         string data = d >= 0 ? args[d + 1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "match3-save");
-        GameHost host = new GameHost(data, china);
+        int sc = Array.IndexOf(args, "--scene");
+        GameHost host = new GameHost(data, china, sc >= 0 ? args[sc + 1] : "MainScene");
         string line;
         while (!host.Finished && (line = Console.ReadLine()) != null)
         {

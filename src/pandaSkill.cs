@@ -26,7 +26,6 @@ public class pandaSkill : MonoBehaviour
 
 	void Start()
 	{
-		pandaSkilliCon.name = "pandaSkilliCon";
 		pandaReady.SetActive(false);
 	}
 

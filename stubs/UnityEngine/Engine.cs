@@ -506,6 +506,13 @@ namespace UnityEngine
             if (v == null) return IsSerializableType(declared);
             if (v is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
             Type t = v.GetType();
+            if (v is Events.UnityEventBase ev)
+            {
+                var ne = (Events.UnityEventBase)Activator.CreateInstance(t);
+                foreach (var p in ev.m_Persistent)
+                    ne.m_Persistent.Add(new KeyValuePair<Object, string>(p.Key != null && map.TryGetValue(p.Key, out var mt) ? mt : p.Key, p.Value));
+                result = ne; return true;
+            }
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;
             if (depth > 7) return false;
             if (t.IsArray && t.GetArrayRank() == 1)

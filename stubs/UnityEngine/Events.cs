@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent (runtime listeners only).
+// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent (runtime listeners, and the
+// persistent calls a scene or prefab holds: a target object and a method name, copied by Instantiate).
 using System;
 using System.Collections.Generic;
 
@@ -11,8 +12,17 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        internal List<KeyValuePair<Object, string>> m_Persistent = new List<KeyValuePair<Object, string>>();
         public abstract void RemoveAllListeners();
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return m_Persistent.Count; }
+        /// <summary>What the inspector's OnClick list holds: calls methodName (no arguments) on target.</summary>
+        public void AddPersistentListener(Object target, string methodName) { m_Persistent.Add(new KeyValuePair<Object, string>(target, methodName)); }
+        protected void InvokePersistent()
+        {
+            foreach (var p in m_Persistent.ToArray())
+                if (p.Key != null)
+                    p.Key.GetType().GetMethod(p.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(p.Key, null);
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -21,7 +31,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
         public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
         public override void RemoveAllListeners() { m_Calls.Clear(); }
-        public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in m_Calls.ToArray()) c(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
