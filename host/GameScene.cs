@@ -73,6 +73,7 @@ public static partial class Scenes
 
         CandyObjAnim anim = render.AddComponent<CandyObjAnim>();
         Object.DestroyImmediate(anim.candyObjScript.gameObject);
+        Object.DestroyImmediate(anim.LinePrefab);
         anim.candyObjScript = candy;
         candy.candyObjAnim = anim;
         return piece;

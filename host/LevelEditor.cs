@@ -46,13 +46,15 @@ public static partial class Scenes
         levelType.LevelSelect = select;
         typeObj.SetActive(true);
 
-        // The editor; its board layers share one origin at the centre of the screen (cells are placed by
-        // DataManager.GetPositionByRowCol, 0.76 a cell).
+        // The editor; its board layers share one origin, cell (0, 0) (cells are placed by
+        // DataManager.GetPositionByRowCol, 0.76 a cell up and right of it), set so that the largest map, 9×9,
+        // sits in the middle of the screen and smaller ones fit from its lower left corner.
         GameObject editorGo = new GameObject("LevelEditor");
         editorGo.SetActive(false);
         LevelEditor editor = editorGo.AddComponent<LevelEditor>();
 
         GameObject board = new GameObject("Board");
+        board.transform.localPosition = new Vector3(-4 * 0.76f, -4 * 0.76f, 0);
         foreach (GameObject placeholder in new[] { editor.CellParent, editor.IceParent, editor.BeltParent,
                      editor.BeltParent2, editor.BarrierParent, editor.CandyParent, editor.CandyDropParent,
                      editor.TopParent, editor.CellPrefab, editor.IcePrefab, editor.mGameObj })
@@ -133,7 +135,7 @@ public static partial class Scenes
         go.AddComponent<Image>();
         EditorSelectObj obj = go.AddComponent<EditorSelectObj>();
         Object.DestroyImmediate(obj.sp.gameObject);   // initObj takes the button's own Image
-        go.AddComponent<Button>().onClick.AddListener(obj.SelectObj);
+        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "SelectObj");
         return go;
     }
 
@@ -144,7 +146,7 @@ public static partial class Scenes
         Resources.RegisterPrefab("Prefabs/LevelEditor/EditorLevelTypeObj", go);
         go.AddComponent<Image>();
         EditorLevelTypeObj obj = go.AddComponent<EditorLevelTypeObj>();
-        go.AddComponent<Button>().onClick.AddListener(obj.Select);
+        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "Select");
         return go;
     }
 
@@ -155,7 +157,7 @@ public static partial class Scenes
         Resources.RegisterPrefab("Prefabs/LevelEditor/EditorLevelSelectObj", go);
         go.AddComponent<Image>();
         EditorLevelSelectObj obj = go.AddComponent<EditorLevelSelectObj>();
-        go.AddComponent<Button>().onClick.AddListener(obj.select);
+        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "select");
         return go;
     }
 }

@@ -192,7 +192,6 @@ public class Guide : MonoBehaviour
 	{
 		GuideBg.SetActive(false);
 		GuideText.gameObject.SetActive(false);
-		Singleton<LevelManager>.Instance.isOpenGuide = false;
 	}
 
 	/// <summary>

@@ -518,8 +518,8 @@ public class PassLevel : MonoBehaviour
 		if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.COMMON)
 		{
 			AllTarget = Singleton<LevelManager>.Instance.ObjTarget;
-			// One collection target shows a single character. Otherwise three are on screen at
-			// once, and later targets queue behind them in AllTarget.
+			// One collection target shows a single character. Otherwise up to three are on screen
+			// at once, and later targets queue behind them in AllTarget.
 			if (AllTarget.Count == 1)
 			{
 				LeveNum = 1;
@@ -527,8 +527,8 @@ public class PassLevel : MonoBehaviour
 			}
 			else
 			{
-				LeveNum = 3;
-				LeveNumOnline = 3;
+				LeveNum = Mathf.Min(3, AllTarget.Count);
+				LeveNumOnline = Mathf.Min(3, AllTarget.Count);
 			}
 			iAllTarget = Singleton<LevelManager>.Instance.iAllTarget;
 			_ShowiAllTarget = iAllTarget;

@@ -7,12 +7,11 @@ using UnityEngine;
 /// </summary>
 public class Ulti
 {
-    //格子的本地坐标：第0行在最下面，第0列在最左边，棋盘居中
+    //格子的本地坐标：第0行在最下面，第0列在最左边，(0,0) 格在原点（列*CandySzie，行*CandySzie，同 PassLevel 洗牌的落点）；
+    //棋盘的父物体负责把棋盘放到屏幕上（游戏里 GameLogic 按关卡大小居中，编辑器里是场景里的位置）
     public static Vector3 GetPositionByRowCol(int row, int col)
     {
-        float x = (col - (Singleton<LevelManager>.Instance.GribVisibleSize.width - 1) / 2f) * DataManager.CandySzie;
-        float y = (row - (Singleton<LevelManager>.Instance.GribVisibleSize.height - 1) / 2f) * DataManager.CandySzie;
-        return new Vector3(x, y, 0);
+        return new Vector3(col * DataManager.CandySzie, row * DataManager.CandySzie, 0);
     }
 
     //合并两个列表，去掉重复，再加上 obj
