@@ -342,7 +342,7 @@ public class PassLevel : MonoBehaviour
 				}
 				else
 				{
-					index = UnityEngine.Random.Range(0, DealList.Count - 1);
+					index = UnityEngine.Random.Range(0, DealList.Count);
 					DealListOver.Add(DealList[index]);
 					candyObj2 = DealList[index];
 				}
@@ -776,10 +776,10 @@ public class PassLevel : MonoBehaviour
 				// Draws random candidate cells, redrawing while bCheckLangSkill rejects them
 				// (empty, no cell, G or a PIE key). If every remaining candidate is rejected, this
 				// loop does not end.
-				Vector2 vector = list[UnityEngine.Random.Range(0, list.Count - m - 1)];
+				Vector2 vector = list[UnityEngine.Random.Range(0, list.Count)];
 				while (bCheckLangSkill(int.Parse(vector.x.ToString()), int.Parse(vector.y.ToString())))
 				{
-					vector = list[UnityEngine.Random.Range(0, list.Count - m - 1)];
+					vector = list[UnityEngine.Random.Range(0, list.Count)];
 				}
 				list.Remove(vector);
 				Sprite newSprite = getNewSprite(text);
@@ -1838,7 +1838,7 @@ public class PassLevel : MonoBehaviour
 			{
 				break;
 			}
-			int index = UnityEngine.Random.Range(0, lWhite_List.Count - 1);
+			int index = UnityEngine.Random.Range(0, lWhite_List.Count);
 			Vector2 pos = lWhite_List[index];
 			lWhite_List.Remove(pos);
 			SkillType skill = GetRemainSkill(iSwitch_iScore, iSwitch_Move);

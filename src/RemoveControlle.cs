@@ -41,10 +41,6 @@ public class RemoveControlle : MonoBehaviour
 		{
 			return;
 		}
-		if (isChange)
-		{
-			return;
-		}
 		if (PassLevel.action.isRestChange)
 		{
 			return;
@@ -379,7 +375,8 @@ public class RemoveControlle : MonoBehaviour
 	/// </summary>
 	public void _CheckRemove()
 	{
-		if (!isBoardReady())
+		// 交换后到 CandyProcess 处理交换的棋子之前不检测，留给 CheckObj（技能生成在交换的棋子上）
+		if (!isBoardReady() || isChange)
 		{
 			return;
 		}
