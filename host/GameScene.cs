@@ -18,7 +18,11 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
 
         new GameObject("BaseUIAnimation").AddComponent<BaseUIAnimation>();
-        new GameObject("GameController").AddComponent<GameController>();
+        // The top sprites run to type 15 (bgdj3): more than a placeholder array holds.
+        GameObject controller = new GameObject("GameController");
+        controller.SetActive(false);
+        controller.AddComponent<GameController>().TopSprite = EditorSprites("TopSprite", 16);
+        controller.SetActive(true);
 
         // The board: pieces, cells and tops are placed by row and column under this object (0.76 a cell);
         // GameLogic centres it for the level's size.
@@ -36,8 +40,21 @@ public static partial class Scenes
         new GameObject("EffectSpawner").AddComponent<EffectSpawner>();
         new GameObject("CandyShuffleParent").AddComponent<CandyShuffleParent>();
         new GameObject("GameUI").AddComponent<GameUI>();
-        new GameObject("SkillBg").AddComponent<SkillBg>();
-        new GameObject("pandaSkill").AddComponent<pandaSkill>();
+        // The booster icons (tapped to put a booster back unused) and the panda icon are real objects
+        // with colliders, beside the board.
+        GameObject skillBg = new GameObject("SkillBg");
+        skillBg.SetActive(false);
+        SkillBg bg = skillBg.AddComponent<SkillBg>();
+        bg.Icon_spoon = Icon("Icon_spoon", 0);
+        bg.Icon_dropper = Icon("Icon_dropper", 1);
+        bg.Icon_brush = Icon("Icon_brush", 2);
+        bg.Icon_xipai = Icon("Icon_xipai", 3);
+        bg.Icon_cream = Icon("Icon_cream", 4);
+        skillBg.SetActive(true);
+        GameObject panda = new GameObject("pandaSkill");
+        panda.SetActive(false);
+        panda.AddComponent<pandaSkill>().pandaSkilliCon = Icon("pandaSkilliCon", 5);
+        panda.SetActive(true);
         new GameObject("Guide").AddComponent<Guide>();
         new GameObject("SkillLevel").AddComponent<SkillLevel>();
 
@@ -50,6 +67,15 @@ public static partial class Scenes
 
         GameLogic logic = new GameObject("GameLogic").AddComponent<GameLogic>();
         logic.mainCameraS = cam;
+    }
+
+    static GameObject Icon(string name, int slot)
+    {
+        GameObject icon = new GameObject(name);
+        icon.transform.position = new Vector3(-2.4f + slot * 0.96f, -5f, 0);
+        icon.AddComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.9f);
+        icon.AddComponent<SpriteRenderer>();
+        return icon;
     }
 
     /// <summary>
