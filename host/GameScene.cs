@@ -18,10 +18,10 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
 
         new GameObject("BaseUIAnimation").AddComponent<BaseUIAnimation>();
-        // The top sprites run to type 15 (bgdj3): more than a placeholder array holds.
+        // The top sprites run to type 19 (topQC): more than a placeholder array holds.
         GameObject controller = new GameObject("GameController");
         controller.SetActive(false);
-        controller.AddComponent<GameController>().TopSprite = EditorSprites("TopSprite", 16);
+        controller.AddComponent<GameController>().TopSprite = EditorSprites("TopSprite", 20);
         controller.SetActive(true);
 
         // The board: pieces, cells and tops are placed by row and column under this object (0.76 a cell);

@@ -42,6 +42,8 @@ public static partial class Scenes
         EditorLevelSelect picker = select.AddComponent<EditorLevelSelect>();
         Object.DestroyImmediate(picker.mGameObj);
         picker.mGameObj = EditorLevelSelectObjPrefab();
+        Object.DestroyImmediate(picker.levelTypeObj.gameObject);   // set by the goal slot that opens the picker
+        picker.levelTypeObj = null;
         Object.DestroyImmediate(levelType.LevelSelect);
         levelType.LevelSelect = select;
         typeObj.SetActive(true);
