@@ -194,6 +194,8 @@ public class GameHost
         sb.Append(new string(' ', depth * 2)).Append(go.name);
         Text text = Has<Text>(go);
         if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        InputField input = Has<InputField>(go);
+        if (input != null) sb.Append(" <").Append(input.text).Append('>');
         TMPro.TMP_Text tmp = Has<TMPro.TMP_Text>(go);
         if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
         Image image = Has<Image>(go);
