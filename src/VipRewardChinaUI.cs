@@ -1,20 +1,11 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// 国内 VIP 每日奖励：签到后（或买了 VIP 礼包后）弹出，领取当天的奖励
 /// </summary>
-public class VipRewardChinaUI : BaseUI
+public class VipRewardChinaUI : VipDailyRewardUI
 {
     public static VipRewardChinaUI action;
-    public GameObject CloseBtn;
-    public GameObject RewardBtn;
-
-    // 每天的奖励：奖励编号（1 勺子 3 刷子 4 滴管）和数量
-    private int[] RewardID = { 1, 3, 4 };
-    private int[] RewardNum = { 1, 1, 1 };
 
     public override EnumUIType GetUIType()
     {
@@ -24,67 +15,12 @@ public class VipRewardChinaUI : BaseUI
     public override void OnStart()
     {
         action = this;
-        BaseUIAnimation.action.CreateButton(RewardBtn.gameObject, true);
+        base.OnStart();
     }
 
-    /// <summary>
-    /// 领取今天的奖励，一天一次（DB_RewardChinaVIP_<日期>）
-    /// </summary>
-    public void ClickReward()
+    // 一天一次（DB_RewardChinaVIP_<日期>）
+    protected override string GetRewardKey()
     {
-        if (!DataManager.bClick) return;
-        BaseUIAnimation.action.ClickButton(RewardBtn.gameObject);
-        string nowTime = Util.GetNowTime_Day();
-        if (Singleton<DataManager>.Instance.GetDBKey("DB_RewardChinaVIP_" + nowTime, 0) != 0)
-        {
-            CloseUI(false);
-            return;
-        }
-        Singleton<DataManager>.Instance.SaveDBKey("DB_RewardChinaVIP_" + nowTime, 1);
-        List<int> Ltype = new List<int>();
-        List<int> LNum = new List<int>();
-        for (int i = 0; i < RewardID.Length; i++)
-        {
-            PayManager.pay.buyForIDSendRewardNoShow(RewardID[i], RewardNum[i]);
-            Ltype.Add(RewardID[i]);
-            LNum.Add(RewardNum[i]);
-        }
-        SoundController.Sound.playNow("reward");
-        BaseUIAnimation.action.ShowProp(Ltype, LNum, gameObject);
-        if (LevelSceneUI.action)
-        {
-            LevelSceneUI.action.RefreshUI();
-        }
-        StartCoroutine(IECloseUI());
-    }
-
-    IEnumerator IECloseUI()
-    {
-        // 奖励显示完再关
-        yield return new WaitForSeconds(2.5f);
-        CloseUI(false);
-    }
-
-    public void CloseVipUI()
-    {
-        if (!DataManager.bClick) return;
-        BaseUIAnimation.action.ClickButton(CloseBtn.gameObject);
-        StartCoroutine(Call_CloseVipUI(DataManager.btnAnimationTime));
-    }
-
-    IEnumerator Call_CloseVipUI(float time)
-    {
-        yield return new WaitForSeconds(time);
-        CloseUI(false);
-    }
-
-    protected override void OnAwake()
-    {
-        base.OnAwake();
-    }
-
-    protected override void OnRelease()
-    {
-        base.OnRelease();
+        return "DB_RewardChinaVIP_";
     }
 }
