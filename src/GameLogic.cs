@@ -113,6 +113,11 @@ public class GameLogic : MonoBehaviour
 		{
 			return false;
 		}
+		// 暂停、退出确认、买道具等界面盖住棋盘时不能交换
+		if (PauseUI.action || ExitUI.action || BuySkillUI.action || UnlookUI.action)
+		{
+			return false;
+		}
 		// 棋盘静止一会（没有棋子在动、没有连成线没消的、空格子已经补上）才能交换
 		if (mIdleTime < 0.1f)
 		{
