@@ -7,7 +7,8 @@ using DG.Tweening;
 /// 新手引导（LevelManager.isOpenGuide 的关卡，ReadyGoUI 关闭时开始）。黑色遮罩盖住棋盘，依次：
 /// 1 看目标（气泡和步数提到遮罩上面，点一下继续）；
 /// 2 走一步（一组可以消除的交换的两个格子提到遮罩上面，GuideObj 里标为 1，手指在两格之间来回，走了一步后继续）；
-/// 3 熊猫技能充满时：点熊猫（ClickPanda，GamePanelUI 点中熊猫后 ActionNext），再任意交换一次（这时不能关掉熊猫技能）。
+/// 3 这一关里熊猫技能第一次充满时（棋盘静止后）：点熊猫（ClickPanda，GamePanelUI 点中熊猫后 ActionNext），
+/// 再任意交换一次（这时不能关掉熊猫技能）。
 /// </summary>
 public class Guide : MonoBehaviour
 {
@@ -26,6 +27,8 @@ public class Guide : MonoBehaviour
 	private int iStep = -1;
 	private int iMoveCount = 0;		//这一步开始时走过的步数
 	private int iStepFrame = 0;		//这一步开始的帧（开始引导的那次点击不算）
+	private bool bGuideLevel = false;	//这一关有引导
+	private bool bPandaGuide = false;	//熊猫的引导已经加过了
 
 	void Awake()
 	{
@@ -41,18 +44,28 @@ public class Guide : MonoBehaviour
 
 	public void StartGuide()
 	{
+		bGuideLevel = true;
+		bPandaGuide = false;
 		lStep.Clear();
 		lStep.Add("GuideTarget");
 		lStep.Add("GuideMove");
-		if (pandaSkill.action.skillReady)
-		{
-			lStep.Add("GuidePanda");
-			lStep.Add("GuidePandaMove");
-		}
 		iStep = -1;
 		GuideBg.SetActive(true);
 		GuideText.gameObject.SetActive(true);
 		ActionNext();
+	}
+
+	/// <summary>
+	/// 熊猫技能充满：接着引导点熊猫、用熊猫交换
+	/// </summary>
+	private void StartPandaGuide()
+	{
+		bPandaGuide = true;
+		lStep.Add("GuidePanda");
+		lStep.Add("GuidePandaMove");
+		GuideBg.SetActive(true);
+		GuideText.gameObject.SetActive(true);
+		StartStep();
 	}
 
 	/// <summary>
@@ -70,6 +83,11 @@ public class Guide : MonoBehaviour
 			EndGuide();
 			return;
 		}
+		StartStep();
+	}
+
+	private void StartStep()
+	{
 		string step = lStep[iStep];
 		Singleton<DataManager>.Instance.SetLanguageFont(GuideText, Singleton<DataManager>.Instance.LanguageColor[0], Singleton<DataManager>.Instance.LanguageColor[0], 0f, step, "Public");
 		iMoveCount = PassLevel.iMoveCount;
@@ -169,6 +187,10 @@ public class Guide : MonoBehaviour
 
 	void Update()
 	{
+		if (bGuideLevel && !bPandaGuide && iStep >= lStep.Count && pandaSkill.action.skillReady && GameLogic.action.CanTouch() && GamePanelUI.action.CheckUseSkill())
+		{
+			StartPandaGuide();
+		}
 		if (iStep < 0 || iStep >= lStep.Count)
 		{
 			return;

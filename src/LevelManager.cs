@@ -195,6 +195,7 @@ public class LevelManager : Singleton<LevelManager>
             isPlayTipWinUI = false;
             bBuySetup = true;
             bBuySetupOne = 0;
+            isOpenGuide = iLevelIndex <= 2 && iLevelIndex > Singleton<UserManager>.Instance.iNowPassLevelID; //前两关没通过时有新手引导
         }
 
         isNetLoadOver = true;
