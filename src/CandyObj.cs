@@ -292,13 +292,14 @@ public class CandyObj : MonoBehaviour
 		}
 		if (candy.Key == "QP")
 		{
-			// 清屏棋子：播放效果后由 SkillController.PDestroyQP 清屏并移除自己
-			if (!isUseQP)
+			// 清屏棋子：整块只由锚点播放一次效果，之后 SkillController.PDestroyQP 清屏并移除整块
+			CandyObj anchor = RemoveControlle.Controlle.HitQP(this);
+			if (anchor)
 			{
-				isUseQP = true;
+				anchor.isUseQP = true;
 				GameObject top = new GameObject("QPTop");
-				top.transform.SetParent(transform, false);
-				candyObjAnim.QPDouble(top);
+				top.transform.SetParent(anchor.transform, false);
+				anchor.candyObjAnim.QPDouble(top);
 			}
 			return;
 		}

@@ -620,6 +620,47 @@ public class RemoveControlle : MonoBehaviour
 		}
 		HitCell(row, col);
 	}
+
+	/// <summary>
+	/// 清屏棋子（QP）一格被击中：记在整块每一格的 isQingpingList 上（CandySpawner.RuleChecker 每次交换前清掉）。
+	/// 整块只释放一次：这块本次第一次被击中、且没有在释放中时返回锚点（PicIndex 0），否则返回 null。
+	/// </summary>
+	public CandyObj HitQP(CandyObj obj)
+	{
+		List<CandyObj> cells = GetQPCells(obj);
+		bool bFirst = true;
+		for (int i = 0; i < cells.Count; i++)
+		{
+			if (cells[i].isUseQP || System.Array.IndexOf(cells[i].isQingpingList, true) >= 0)
+			{
+				bFirst = false;
+			}
+			cells[i].isQingpingList[obj.PicIndex] = true;
+		}
+		return bFirst ? cells[0] : null;
+	}
+
+	/// <summary>
+	/// 一块 QP 的各格，按 PicIndex 排列。QP 为 2x2（LevelEditor.SaveLevel 从左上的锚点展开）：
+	/// 0 1 在上一行，2 3 在下一行。
+	/// </summary>
+	public List<CandyObj> GetQPCells(CandyObj obj)
+	{
+		List<CandyObj> cells = new List<CandyObj>();
+		int row = (int)obj.candy.Position.x + obj.PicIndex / 2;
+		int col = (int)obj.candy.Position.y - obj.PicIndex % 2;
+		for (int k = 0; k < 4; k++)
+		{
+			int r = row - k / 2;
+			int c = col + k % 2;
+			CandyObj cell = CandySpawner.spawn.CandyObjArray[r, c];
+			if (cell && cell.candy.Key == "QP" && cell.PicIndex == k)
+			{
+				cells.Add(cell);
+			}
+		}
+		return cells;
+	}
 	#endregion
 
 	#region 冰块与地板
@@ -1002,7 +1043,7 @@ public class RemoveControlle : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(0.1f);
-			if (PassLevel.action.isCanUseSkill(true) && !isChange && FindLines(GetTypes(false)).Count == 0)
+			if (PassLevel.action.isCanUseSkill(true) && !isChange && FindLines(GetTypes(false)).Count == 0 && isBoardFull())
 			{
 				break;
 			}
@@ -1157,7 +1198,7 @@ public class RemoveControlle : MonoBehaviour
 		{
 			yield break;
 		}
-		if (!PassLevel.action.isCanUseSkill(true) || DataManager.bSkillIng || LevelManager.iNowMove <= 0)
+		if (!PassLevel.action.isCanUseSkill(true) || DataManager.bSkillIng || LevelManager.iNowMove <= 0 || !isBoardFull())
 		{
 			yield break;
 		}
@@ -1166,6 +1207,25 @@ public class RemoveControlle : MonoBehaviour
 		{
 			PassLevel.action.StartCheckStalemate(true);
 		}
+	}
+
+	/// <summary>
+	/// 能放棋子的格子（不是 K）都有棋子。消除之后到下落补满之前（如 QP 清屏后）有空格，
+	/// 这时 isCanUseSkill 已为 true，但还不能判断死局、洗牌。
+	/// </summary>
+	bool isBoardFull()
+	{
+		for (int i = 0; i < Height; i++)
+		{
+			for (int j = 0; j < Width; j++)
+			{
+				if (GribSpawner.spawn.CellObjArray[i, j] && GribSpawner.spawn.CellObjArray[i, j].cell.Key != "K" && CandySpawner.spawn.CandyObjArray[i, j] == null)
+				{
+					return false;
+				}
+			}
+		}
+		return true;
 	}
 	#endregion
 

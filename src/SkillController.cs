@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// 清屏棋子（QP）的效果
@@ -14,7 +15,7 @@ public class SkillController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 清屏：(row, col) 上的 QP 释放，消除棋盘上其它所有棋子，然后移除 QP 自己。
+	/// 清屏：(row, col) 上的 QP（锚点）释放，消除棋盘上其它所有棋子，然后移除整块 QP。
 	/// bUseSkill 为 true 时被消除的技能棋子也释放技能。
 	/// </summary>
 	public IEnumerator PDestroyQP(int row, int col, bool bUseSkill)
@@ -44,8 +45,12 @@ public class SkillController : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		if (qp)
 		{
-			qp.isUseQP = false;
-			qp.RemovePiece();
+			List<CandyObj> cells = RemoveControlle.Controlle.GetQPCells(qp);
+			for (int i = 0; i < cells.Count; i++)
+			{
+				cells[i].isUseQP = false;
+				cells[i].RemovePiece();
+			}
 		}
 	}
 }

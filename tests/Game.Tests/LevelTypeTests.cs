@@ -271,4 +271,25 @@ public class LevelTypeTests
         Assert.Null(GribSpawner.spawn.BarrierArray[0, 3]);
         Assert.True(Goal("CO1") < cookies);
     }
+
+    [Fact]
+    public void AQPClearFiresOnceForTheWholePiece_RemovesAllItsCellsAndTheBoardRefills()
+    {
+        GameHost host = StartLevel(10);
+        // The 2x2 QP sits at (5,4) (5,5) (4,4) (4,5); a line on row 6 hits its two upper cells.
+        CandyObj[] qp = { At(5, 4), At(5, 5), At(4, 4), At(4, 5) };
+        Assert.All(qp, o => Assert.Equal("QP", o.candy.Key));
+        Lay((6, 4, "A"), (6, 5, "A"), (6, 6, "B"), (5, 6, "A"));
+        Swap(host, 6, 6, 5, 6);
+        host.Run("wait 0.5");
+        Assert.Single(EngineHost.AllObjects(), o => o.name == "QPTop");
+        Until(host, () => qp.All(o => o == null));
+        Assert.All(qp, o => Assert.True(o == null));
+        Settle(host);
+        Assert.DoesNotContain(CandySpawner.spawn.CandyObjArray.Cast<CandyObj>(), o => o != null && o.candy.Key == "QP");
+        Assert.False(PassLevel.action.isRestChange);
+        Assert.Null(Play.Active<LoseUI>());
+        Assert.NotNull(At(4, 4));
+        Assert.NotNull(At(5, 5));
+    }
 }
