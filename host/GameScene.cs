@@ -58,6 +58,15 @@ public static partial class Scenes
         new GameObject("Guide").AddComponent<Guide>();
         new GameObject("SkillLevel").AddComponent<SkillLevel>();
 
+        // The game panel's booster buttons carry their counts (SkilliNumber), as its prefab held them.
+        GameObject panel = new GameObject("GamePanelUI");
+        panel.isPlaceholder = true;
+        panel.SetActive(false);
+        GamePanelUI ui = panel.AddComponent<GamePanelUI>();
+        foreach (GameObject b in new[] { ui.Gskill_spoon, ui.Gskill_dropper, ui.Gskill_brush, ui.Gskill_xipai, ui.Gskill_cream })
+            b.AddComponent<SkilliNumber>();
+        Resources.RegisterPrefab(UIManager.UIPrefabPath + "GamePanelUI", panel);
+
         // PassLevel's serialized lists start empty, as the scene saved them.
         PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();
         pass.CandyParent = board;
