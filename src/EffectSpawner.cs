@@ -81,7 +81,7 @@ public class EffectSpawner : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 在格子上飘出这次消除得到的分数
+	/// 在格子上飘出这次消除得到的分数，并把它记入关卡分数
 	/// </summary>
 	public void CreateScoreBubble(int row, int col, int iScore, int iCandyType)
 	{
@@ -89,6 +89,7 @@ public class EffectSpawner : MonoBehaviour
 		{
 			return;
 		}
+		CalcScore.Instance.AddScore(iScore);
 		GameObject obj = Instantiate(ScoreBubble) as GameObject;
 		obj.name = "ScoreBubble";
 		obj.transform.SetParent(CandySpawner.spawn.CandyParent.transform, false);

@@ -487,7 +487,6 @@ public class RemoveControlle : MonoBehaviour
 		// 分数与连击
 		CalcScore._iCombo++;
 		int iScore = CalcScore.Instance.GetRemoveScore(members.Count);
-		CalcScore.Instance.AddScore(iScore);
 		CandyObj scoreObj = pivot != null ? pivot : members[members.Count / 2];
 		EffectSpawner.spawn.CreateScoreBubble((int)scoreObj.candy.Position.x, (int)scoreObj.candy.Position.y, iScore, scoreObj.candy.CandyType);
 		SoundController.Sound.playNow("candy_remove");

@@ -40,7 +40,6 @@ public class SkillController : MonoBehaviour
 				iScore += CalcScore.Instance.iCandyBase;
 			}
 		}
-		CalcScore.Instance.AddScore(iScore);
 		EffectSpawner.spawn.CreateScoreBubble(row, col, iScore, 0);
 		yield return new WaitForSeconds(0.2f);
 		if (qp)

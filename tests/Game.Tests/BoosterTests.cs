@@ -105,8 +105,10 @@ public class BoosterTests
     {
         GameHost host = InLevel();
         CandyObj piece = Board[3, 3];
+        int score = Singleton<LevelManager>.Instance.GetScore();
         Use(host, "spoonSkill", piece);
         Assert.True(piece == null);
+        Assert.True(Singleton<LevelManager>.Instance.GetScore() > score);
         Assert.Equal(0, User.getSkill_spoon());
         AssertStockShown(GamePanelUI.action.Gskill_spoon, 0);
         AssertBackInPlay(host);
