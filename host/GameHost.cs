@@ -20,7 +20,7 @@ public class GameHost
         Directory.CreateDirectory(persistentPath);
         EngineHost.Reset(AppContext.BaseDirectory, persistentPath);
         EngineHost.QuitRequested = false;
-        ForgetSingletons();
+        ForgetLastRun();
         InitGame.isChina = china;
         EngineHost.RegisterScene("MainScene", Scenes.MainScene);
         EngineHost.RegisterScene("LevelScene", Scenes.LevelScene);
@@ -30,10 +30,28 @@ public class GameHost
         EngineHost.Step();
     }
 
-    /// <summary>A new run starts with new managers, as a new process would.</summary>
-    static void ForgetSingletons()
+    static Dictionary<FieldInfo, object> firstStatics;
+
+    /// <summary>
+    /// A new run starts with new managers and the game's plain statics (flags, numbers, strings, the
+    /// objects' "action" pointers) as a new process would have them.
+    /// </summary>
+    static void ForgetLastRun()
     {
-        foreach (Type t in typeof(InitGame).Assembly.GetTypes())
+        Type[] types = typeof(InitGame).Assembly.GetTypes();
+        if (firstStatics == null)
+        {
+            firstStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    object v = f.GetValue(null);
+                    if (v == null || v is string || v.GetType().IsValueType) firstStatics[f] = v;
+                }
+        }
+        foreach (var kv in firstStatics) kv.Key.SetValue(null, kv.Value);
+        foreach (Type t in types)
         {
             Type b = t.BaseType;
             if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
