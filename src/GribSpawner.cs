@@ -121,22 +121,8 @@ public class GribSpawner : MonoBehaviour
 		sr.sprite = GameController.Instance.IceSprite[resType - 1];
 		sr.sortingOrder = 1;
 
-		int shape = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["shape"]);
-		int direction = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["direction"]);
-		int w = 1;
-		int h = 1;
-		if (shape == 2) { w = 2; h = 1; }
-		else if (shape == 4) { w = 2; h = 2; }
-		else if (shape == 6) { w = 3; h = 2; }
-		else if (shape == 8) { w = 4; h = 2; }
-		else if (shape == 12) { w = 4; h = 3; }
-		//竖放
-		if (direction == 1 && shape != 4)
-		{
-			int t = w;
-			w = h;
-			h = t;
-		}
+		int w, h;
+		IceSize(key, out w, out h);
 		obj.transform.localPosition = Ulti.GetPositionByRowCol(row, col) + new Vector3((w - 1) * DataManager.CandySzie / 2f, -(h - 1) * DataManager.CandySzie / 2f, 0);
 		dIceObj[new Vector2(row, col)] = obj;
 	}
@@ -160,6 +146,29 @@ public class GribSpawner : MonoBehaviour
 		{
 			Destroy(dIceObj[over[i]]);
 			dIceObj.Remove(over[i]);
+		}
+	}
+
+	/// <summary>
+	/// 冰块的宽和高（格子数）：shape 为格子数，direction 1 为竖放
+	/// </summary>
+	public static void IceSize(string key, out int w, out int h)
+	{
+		int shape = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["shape"]);
+		int direction = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["direction"]);
+		w = 1;
+		h = 1;
+		if (shape == 2) { w = 2; h = 1; }
+		else if (shape == 4) { w = 2; h = 2; }
+		else if (shape == 6) { w = 3; h = 2; }
+		else if (shape == 8) { w = 4; h = 2; }
+		else if (shape == 12) { w = 4; h = 3; }
+		//竖放
+		if (direction == 1 && shape != 4)
+		{
+			int t = w;
+			w = h;
+			h = t;
 		}
 	}
 }

@@ -725,25 +725,12 @@ public class RemoveControlle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 冰块占的格子：shape 为格子数，direction 1 为竖放
+	/// 冰块占的格子
 	/// </summary>
 	List<Vector2> GetIceCells(int row, int col, string key)
 	{
-		int shape = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["shape"]);
-		int direction = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["direction"]);
-		int w = 1;
-		int h = 1;
-		if (shape == 2) { w = 2; h = 1; }
-		else if (shape == 4) { w = 2; h = 2; }
-		else if (shape == 6) { w = 3; h = 2; }
-		else if (shape == 8) { w = 4; h = 2; }
-		else if (shape == 12) { w = 4; h = 3; }
-		if (direction == 1 && shape != 4)
-		{
-			int t = w;
-			w = h;
-			h = t;
-		}
+		int w, h;
+		GribSpawner.IceSize(key, out w, out h);
 		List<Vector2> list = new List<Vector2>();
 		for (int i = 0; i < h; i++)
 		{
