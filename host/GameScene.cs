@@ -2,7 +2,6 @@
 // and the scene's scripts that the code reaches by their statics), and the piece prefab template, whose
 // project components the code never asks for by type (CandySpawner only instantiates it).
 // GameLogic is added last: its Start builds the level on the spawners that the others' Awake published.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -67,12 +66,8 @@ public static partial class Scenes
             b.AddComponent<SkilliNumber>();
         Resources.RegisterPrefab(UIManager.UIPrefabPath + "GamePanelUI", panel);
 
-        // PassLevel's serialized lists start empty, as the scene saved them.
         PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();
         pass.CandyParent = board;
-        pass._ltmpMyPos = new List<Vector3>();
-        pass._ltmpMyPosTo = new List<Vector3>();
-        pass._ltmpMyPosIndex = new List<int>();
 
         GameLogic logic = new GameObject("GameLogic").AddComponent<GameLogic>();
         logic.mainCameraS = cam;

@@ -587,6 +587,9 @@ namespace UnityEngine
                         for (int i = 0; i < PlaceholderArrayLength; i++) list.Add(MakePlaceholder(et, f.Name + i, owner));
                         v = list;
                     }
+                    // what a scene saved as an empty list or array of values
+                    else if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializableType(ft))
+                        v = ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft);
                     if (v != null) f.SetValue(c, v);
                 }
         }
