@@ -94,13 +94,25 @@ public class GameHost
             .SelectMany(o => o.GetComponents<Component>())
             .LastOrDefault(c => c != null && c.GetType().Name == typeName);
         if (comp == null) { EngineHost.Output("call: no active " + typeName); return; }
-        MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+        // No button of the game calls the store's manager: its grants follow the billing stand-in's answer.
+        if (comp is PayManager) { EngineHost.Output("call: PayManager is reached through the shops' buttons"); return; }
+        // A button the game has disabled or made non-interactable refuses its press.
+        Button[] buttons = EngineHost.AllObjects().SelectMany(o => o.GetComponents<Button>()).Where(b => Calls(b, comp, methodName)).ToArray();
+        if (buttons.Length > 0 && !buttons.Any(b => b.IsInteractable())) { EngineHost.Output("call: the button for " + target + " is off"); return; }
+        MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length >= args.Length
                 && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
         if (m == null) { EngineHost.Output("call: " + typeName + " has no " + methodName + " taking " + args.Length); return; }
         object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         m.Invoke(comp, values);
         EngineHost.Step();
+    }
+
+    /// <summary>Whether the button's OnClick list calls that method on that component.</summary>
+    static bool Calls(Button button, Component comp, string methodName)
+    {
+        return Enumerable.Range(0, button.onClick.GetPersistentEventCount())
+            .Any(i => button.onClick.GetPersistentTarget(i) == comp && button.onClick.GetPersistentMethodName(i) == methodName);
     }
 
     static object Convert(string s, Type t)
@@ -128,6 +140,14 @@ public class GameHost
     static T Has<T>(GameObject go) where T : Component
     {
         return go.GetComponents<T>().FirstOrDefault();
+    }
+
+    /// <summary>The component as Has finds it, when it is enabled: a disabled one shows nothing.</summary>
+    static T Shown<T>(GameObject go) where T : Component
+    {
+        T c = Has<T>(go);
+        bool on = c is Behaviour b ? b.enabled : !(c is Renderer r) || r.enabled;
+        return c != null && on ? c : null;
     }
 
     /// <summary>The last active object of that name, or with NAME[k] the k-th (from 0).</summary>
@@ -167,7 +187,7 @@ public class GameHost
             Button button = go != null ? Has<Button>(go) : null;
             if (button != null)
             {
-                button.onClick.Invoke();
+                if (button.IsInteractable()) button.onClick.Invoke();
                 EngineHost.Step();
                 return;
             }
@@ -210,15 +230,15 @@ public class GameHost
     {
         if (!go.activeInHierarchy) return;
         sb.Append(new string(' ', depth * 2)).Append(go.name);
-        Text text = Has<Text>(go);
+        Text text = Shown<Text>(go);
         if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         InputField input = Has<InputField>(go);
         if (input != null) sb.Append(" <").Append(input.text).Append('>');
-        TMPro.TMP_Text tmp = Has<TMPro.TMP_Text>(go);
+        TMPro.TMP_Text tmp = Shown<TMPro.TMP_Text>(go);
         if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
-        Image image = Has<Image>(go);
+        Image image = Shown<Image>(go);
         if (image != null && image.sprite != null) sb.Append(" [").Append(image.sprite.name).Append(']');
-        SpriteRenderer sr = Has<SpriteRenderer>(go);
+        SpriteRenderer sr = Shown<SpriteRenderer>(go);
         if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
         sb.Append('\n');
         for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, depth + 1, sb);

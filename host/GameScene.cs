@@ -3,6 +3,7 @@
 // project components the code never asks for by type (CandySpawner only instantiates it).
 // GameLogic is added last: its Start builds the level on the spawners that the others' Awake published.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -64,6 +65,13 @@ public static partial class Scenes
         GamePanelUI ui = panel.AddComponent<GamePanelUI>();
         foreach (GameObject b in new[] { ui.Gskill_spoon, ui.Gskill_dropper, ui.Gskill_brush, ui.Gskill_xipai, ui.Gskill_cream })
             b.AddComponent<SkilliNumber>();
+        // Its buttons' OnClick, as the prefab held them.
+        ui.Pause_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "Pause");
+        ui.Skill1_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "spoonSkill");
+        ui.Skill2_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_dropper");
+        ui.Skill3_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_brush");
+        ui.Skill4_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_xipai");
+        ui.Skill5_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_cream");
         Resources.RegisterPrefab(UIManager.UIPrefabPath + "GamePanelUI", panel);
 
         PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();

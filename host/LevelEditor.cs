@@ -20,6 +20,10 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
 
         new GameObject("GameController").AddComponent<GameController>();
+        // Started as its own scene, with no boot before it, the editor holds the sound and music players that
+        // the level it plays needs (the boot's are kept across scenes otherwise).
+        if (!SoundController.Sound) new GameObject("SoundController").AddComponent<SoundController>();
+        if (!MusicController.Music) new GameObject("MusicController").AddComponent<MusicController>();
 
         // The goal panels' script (Awake publishes EditorLevelType.mEditorLevelType) and the piece picker,
         // hidden until a goal slot opens it.

@@ -38,6 +38,10 @@ public static partial class Scenes
         new GameObject("mask").AddComponent<Image>().transform.SetParent(setting.transform, false);
         new GameObject("Panel").transform.SetParent(setting.transform, false);
         SettingUI settingUI = setting.AddComponent<SettingUI>();
+        // The panel's box (a press on it keeps the panel open; one outside closes it) and its switches' OnClick.
+        setting.AddComponent<BoxCollider2D>().size = new Vector2(6f, 8f);
+        settingUI.MusicScrollbar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(settingUI, "setMusicBtn");
+        settingUI.SoundScrollbar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(settingUI, "setSoundBtn");
         foreach (Scrollbar bar in new[] { settingUI.MusicScrollbar, settingUI.SoundScrollbar })
         {
             GameObject handle = new GameObject("Handle");

@@ -15,6 +15,8 @@ namespace UnityEngine.Events
         internal List<KeyValuePair<Object, string>> m_Persistent = new List<KeyValuePair<Object, string>>();
         public abstract void RemoveAllListeners();
         public int GetPersistentEventCount() { return m_Persistent.Count; }
+        public Object GetPersistentTarget(int index) { return m_Persistent[index].Key; }
+        public string GetPersistentMethodName(int index) { return m_Persistent[index].Value; }
         /// <summary>What the inspector's OnClick list holds: calls methodName (no arguments) on target.</summary>
         public void AddPersistentListener(Object target, string methodName) { m_Persistent.Add(new KeyValuePair<Object, string>(target, methodName)); }
         protected void InvokePersistent()

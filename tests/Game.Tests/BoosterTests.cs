@@ -171,7 +171,7 @@ public class BoosterTests
     {
         GameHost host = InLevel();
         CandyObj piece = Board[3, 3];
-        host.Run("call GamePanelUI.spoonSkill");
+        host.Run("tap Skill1_Btn");
         host.Run("wait 1");
         Assert.True(SkillLevel.action.bskill_spoon);
         host.Run("tap Icon_spoon");
@@ -352,6 +352,9 @@ public class BoosterTests
         host.Run("call PlayUI.PlayGame");
         host.Run("wait 6");
         Assert.False(GamePanelUI.action.Gskill_spoon.activeSelf);
+        host.Run("tap Skill1_Btn");                        // still locked: its button refuses
+        host.Run("wait 1");
+        Assert.False(SkillLevel.action.bskill_spoon);
         for (int i = 0; i < 25 && !PassLevel.isWinFlag; i++) MakeAMove(host, "A", "B");
         // the moves left turn into specials that go off before the result
         for (int i = 0; i < 120 && Play.Active<UnlookUI>() == null && Play.Active<WinUI>() == null; i++) host.Run("wait 1");

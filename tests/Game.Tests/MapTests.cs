@@ -51,8 +51,10 @@ public class MapTests
         CloseSale(host);
         host.Run("call LevelSceneUI.OpenSettingUI");
         host.Run("wait 1");
-        host.Run("call SettingUI.setMusicBtn");
-        host.Run("call SettingUI.setSoundBtn");
+        host.Run("tap MusicScrollbar");
+        host.Run("tap 360 640");                            // inside the panel: it stays
+        host.Run("tap SoundScrollbar");
+        Assert.NotNull(Play.Active<SettingUI>());
         Assert.False(Singleton<DataManager>.Instance.MusicSwitch);
         Assert.False(Singleton<DataManager>.Instance.SoundSwitch);
         Play.StartIn(dir, ToMap);
