@@ -99,8 +99,9 @@ public class GameHost
         // A button the game has disabled or made non-interactable refuses its press.
         Button[] buttons = EngineHost.AllObjects().SelectMany(o => o.GetComponents<Button>()).Where(b => Calls(b, comp, methodName)).ToArray();
         if (buttons.Length > 0 && !buttons.Any(b => b.IsInteractable())) { EngineHost.Output("call: the button for " + target + " is off"); return; }
+        // An OnClick calls a public method with one argument at the most.
         MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length >= args.Length
+            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1 && x.GetParameters().Length >= args.Length
                 && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
         if (m == null) { EngineHost.Output("call: " + typeName + " has no " + methodName + " taking " + args.Length); return; }
         object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
