@@ -387,8 +387,8 @@ public class LevelSceneUI : MonoBehaviour
 
     void CheckLBTime()
     {
-        // The key is suffixed with the day string, so each day has its own start time. The key is
-        // read here and not written in this class.
+        // The key is suffixed with the day string, so each day has its own start time. The pack
+        // panels (BuyDaojuLbUI1/2) write it when the pack is first offered that day.
         int iTime = Singleton<DataManager>.Instance.GetDBKey("DB_sGoogleLibaoTime" + sTime, 0);
         int resTime = Util.GetNowTime();
         int iRtime = resTime - iTime;

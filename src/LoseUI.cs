@@ -51,7 +51,6 @@ public class LoseUI : BaseUI
 		Singleton<UserManager>.Instance.addPower(-Singleton<UserManager>.Instance.iCutLove, false);
 		SoundController.Sound.playNow("ui_lose");
 		Singleton<DataManager>.Instance.GAEventLevelStatus(3, "" + DataManager.iSelectNowLv);
-		Umeng.GA.FailLevel(DataManager.iSelectNowLv + string.Empty);
 		BaseUIAnimation.action.CreateButton(Retry_Btn, true);
 	}
 

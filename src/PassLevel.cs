@@ -442,7 +442,6 @@ public class PassLevel : MonoBehaviour
 		ResetNowbCheckTipTime();
 		StartCoroutine(CandyTipUpdate());
 		Umeng.Analytics.Event("level_info", "Level" + DataManager.iSelectNowLv);
-		Umeng.GA.StartLevel(DataManager.iSelectNowLv + string.Empty);
 	}
 
 	private void Update()

@@ -11,7 +11,7 @@ public class SalePay_Icon : MonoBehaviour
     public Image Icon;
     public Text NameText;
     public Text NumberText;
-    // 背景和图标，按编号 0 金币 1 勺子 2 滴管 3 刷子
+    // 背景和图标，按编号 0 金币 1 勺子 2 滴管 3 刷子 4 无限生命
     public Sprite[] BgSprite;
     public Sprite[] IconSprite;
 
@@ -36,13 +36,13 @@ public class SalePay_Icon : MonoBehaviour
     }
 
     /// <summary>
-    /// 按礼包的一行（iGold、spoon、dropper、brush，和 BuySaleUI 同样的顺序）在 parent 下生成物品，数量为 0 的不显示
+    /// 按礼包的一行（iGold、spoon、dropper、brush，和 BuySaleUI 同样的顺序，再加 power 无限生命，每点半小时）在 parent 下生成物品，数量为 0 的不显示
     /// </summary>
     public static void CreateSaleIcons(Dictionary<string, string> row, GameObject template, GameObject parent)
     {
-        string[] saleac = { "iGold", "spoon", "dropper", "brush" };
-        string[] nameNum = { "Coins_Name", "Spoon_Name", "Dropper_Name", "Brush_Name" };
-        for (int i = 0; i < 4; i++)
+        string[] saleac = { "iGold", "spoon", "dropper", "brush", "power" };
+        string[] nameNum = { "Coins_Name", "Spoon_Name", "Dropper_Name", "Brush_Name", "BeibaiName8" };
+        for (int i = 0; i < saleac.Length; i++)
         {
             int ActNum = int.Parse(row[saleac[i]]);
             if (ActNum > 0)
@@ -54,7 +54,7 @@ public class SalePay_Icon : MonoBehaviour
                 asp.SetBg(i);
                 asp.SetIcon(i);
                 asp.SetName(Singleton<DataManager>.Instance.dDataLanguage[nameNum[i]][DataManager.Language]);
-                asp.SetNumber(ActNum + "");
+                asp.SetNumber(saleac[i] == "power" ? ActNum * 0.5f + "h" : ActNum + "");
             }
         }
     }

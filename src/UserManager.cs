@@ -32,6 +32,7 @@ public class UserManager : Singleton<UserManager>
         data.SaveDBKey("DB_UserInit", 1);
         data.SaveDBKey("DB_LoveCount", data.iLoveMaxAll);
         data.SaveDBKey("DB_FullLoveTime", 0);
+        data.SaveDBKey("DB_FirstLoginGetNowTime", Util.GetNowTime());
         data.SaveDBKey("DB_Gold", NEW_USER_GOLD);
         data.SaveDBKey("DB_iNowPassLevelID", 0);
         foreach (Put_SkillType type in Enum.GetValues(typeof(Put_SkillType)))

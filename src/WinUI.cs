@@ -45,7 +45,6 @@ public class WinUI : BaseUI
 		int iStar = Singleton<LevelManager>.Instance.iStarResult;
 		BaseUIAnimation.action.StartAnimation_WinUI(gameObject, iStar, parUI_winStar, LGameStar);
 		Singleton<DataManager>.Instance.GAEventLevelStatus(2, "" + DataManager.iSelectNowLv);
-		Umeng.GA.FinishLevel(DataManager.iSelectNowLv + string.Empty);
 	}
 
 	/// <summary>

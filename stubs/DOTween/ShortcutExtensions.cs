@@ -18,6 +18,8 @@ namespace DG.Tweening
         {
             ValueTweener<T> t = new ValueTweener<T>(getter, setter, end, duration, lerp, add);
             t.target = target;
+            // No target: the component of a destroyed object. The tween ends quietly, as on a destroyed target.
+            if (target == null) t.Kill(false);
             return TweenManager.Add(t);
         }
 
