@@ -242,7 +242,7 @@ public class GameLogic : MonoBehaviour
 	/// <summary>
 	/// (row, col) 向 (dRow, dCol) 方向是否有墙挡住。top1 上墙，top2 下墙，top3 左墙，top4 右墙
 	/// </summary>
-	bool isWall(int row, int col, int dRow, int dCol)
+	public bool isWall(int row, int col, int dRow, int dCol)
 	{
 		TopObj top = TopSpawner.spawn.TopObjArray[row, col];
 		TopObj top2 = TopSpawner.spawn.TopObjArray[row + dRow, col + dCol];

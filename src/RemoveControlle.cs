@@ -1064,13 +1064,13 @@ public class RemoveControlle : MonoBehaviour
 			{
 				if (!isMoveCell(i, j)) continue;
 				// 只向上、向右检查，避免重复
-				if (i + 1 < Height && isMoveCell(i + 1, j) && isSwapRemove(types, i, j, i + 1, j, bSkill))
+				if (i + 1 < Height && isMoveCell(i + 1, j) && !GameLogic.action.isWall(i, j, 1, 0) && isSwapRemove(types, i, j, i + 1, j, bSkill))
 				{
 					dic[new Vector2(i, j)] = OrientationType.UP;
 					dic[new Vector2(i + 1, j)] = OrientationType.DOWN;
 					moves.Add(new Vector2(i, j));
 				}
-				if (j + 1 < Width && isMoveCell(i, j + 1) && isSwapRemove(types, i, j, i, j + 1, bSkill))
+				if (j + 1 < Width && isMoveCell(i, j + 1) && !GameLogic.action.isWall(i, j, 0, 1) && isSwapRemove(types, i, j, i, j + 1, bSkill))
 				{
 					dic[new Vector2(i, j)] = OrientationType.RIGHT;
 					dic[new Vector2(i, j + 1)] = OrientationType.LEFT;

@@ -195,6 +195,11 @@ public class LevelTypeTests
         Settle(host);
         Assert.Null(TopSpawner.spawn.TopObjArray[2, 2]);
         Assert.Same(locked, At(2, 2));
+
+        // A swap across the wall is no possible move (the hint and the stalemate check skip it).
+        Lay((3, 1, "A"), (4, 1, "B"), (5, 1, "A"), (6, 1, "A"));
+        Dictionary<Vector2, OrientationType> moves = RemoveControlle.Controlle.CheckStalemate();
+        Assert.False(moves != null && moves.TryGetValue(new Vector2(3, 1), out OrientationType up) && up == OrientationType.UP);
     }
 
     [Fact]
