@@ -16,9 +16,7 @@ public class BuyDaojuLbUI1 : SalePackUI
     public override void OnStart()
     {
         action = this;
-        // 当天第一次弹出道具礼包：地图上的礼包按钮从这时起倒计时两小时（LevelSceneUI.CheckLBTime）
-        if (Singleton<DataManager>.Instance.GetDBKey("DB_sGoogleLibaoTime" + Util.GetNowTime_Day(), 0) == 0)
-            Singleton<DataManager>.Instance.SaveDBKey("DB_sGoogleLibaoTime" + Util.GetNowTime_Day(), Util.GetNowTime());
+        StartLibaoTime();
         base.OnStart();
     }
 

@@ -24,6 +24,18 @@ public abstract class SalePackUI : BaseUI
     }
 
     /// <summary>
+    /// 当天第一次弹出道具礼包：地图上的礼包按钮从这时起倒计时两小时（LevelSceneUI.CheckLBTime）
+    /// </summary>
+    protected void StartLibaoTime()
+    {
+        string sKey = "DB_sGoogleLibaoTime" + Util.GetNowTime_Day();
+        if (Singleton<DataManager>.Instance.GetDBKey(sKey, 0) == 0)
+        {
+            Singleton<DataManager>.Instance.SaveDBKey(sKey, Util.GetNowTime());
+        }
+    }
+
+    /// <summary>
     /// 礼包在 dDataActivity 里的一行
     /// </summary>
     protected abstract Dictionary<string, string> GetRow();
