@@ -26,7 +26,14 @@ public class GameHost
         EngineHost.RegisterScene("LevelScene", Scenes.LevelScene);
         EngineHost.RegisterScene("GameScene", Scenes.GameScene);
         EngineHost.RegisterScene("LevelEditor", Scenes.LevelEditor);
-        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        Scenes.RegisterPanels();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainScene");
+        EngineHost.Step();
+        if (scene == "MainScene") return;
+        // Another scene starts after the boot (InitGame.Start, in MainScene's first frame), in place of the map.
+        Action toScene = null;
+        toScene = () => { EngineHost.FrameUpdate -= toScene; UnityEngine.SceneManagement.SceneManager.LoadScene(scene); };
+        EngineHost.FrameUpdate += toScene;
         EngineHost.Step();
     }
 
@@ -68,7 +75,7 @@ public class GameHost
         switch (parts[0])
         {
             case "wait": EngineHost.RunSeconds(Num(args[0])); break;
-            case "call": Call(args[0], args.Skip(1).ToArray()); break;
+            case "call": Call(args[0]); break;
             case "tap": Tap(args); break;
             case "drag": Drag(args); break;
             case "type": Type(args[0], string.Join(" ", args.Skip(1))); break;
@@ -85,42 +92,31 @@ public class GameHost
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>What a Button's OnClick in the prefab would call, on the active component of that type.</summary>
-    void Call(string target, string[] args)
+    /// <summary>Presses the active button whose OnClick calls that method on a component of that type.</summary>
+    void Call(string target)
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Component comp = EngineHost.AllObjects().Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponents<Component>())
-            .LastOrDefault(c => c != null && c.GetType().Name == typeName);
-        if (comp == null) { EngineHost.Output("call: no active " + typeName); return; }
-        // No button of the game calls the store's manager: its grants follow the billing stand-in's answer.
-        if (comp is PayManager) { EngineHost.Output("call: PayManager is reached through the shops' buttons"); return; }
-        // A button the game has disabled or made non-interactable refuses its press.
-        Button[] buttons = EngineHost.AllObjects().SelectMany(o => o.GetComponents<Button>()).Where(b => Calls(b, comp, methodName)).ToArray();
-        if (buttons.Length > 0 && !buttons.Any(b => b.IsInteractable())) { EngineHost.Output("call: the button for " + target + " is off"); return; }
-        // An OnClick calls a public method with one argument at the most.
-        MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1 && x.GetParameters().Length >= args.Length
-                && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
-        if (m == null) { EngineHost.Output("call: " + typeName + " has no " + methodName + " taking " + args.Length); return; }
-        object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-        m.Invoke(comp, values);
+        Button[] buttons = EngineHost.AllObjects().Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.GetComponents<Button>()).Where(b => Calls(b, typeName, methodName)).ToArray();
+        if (buttons.Length == 0) { EngineHost.Output("call: no active button calls " + target); return; }
+        Button button = buttons.LastOrDefault(b => b.IsInteractable());
+        if (button == null) { EngineHost.Output("call: the button for " + target + " is off"); return; }
+        button.onClick.Invoke();
         EngineHost.Step();
     }
 
-    /// <summary>Whether the button's OnClick list calls that method on that component.</summary>
-    static bool Calls(Button button, Component comp, string methodName)
+    /// <summary>Whether the button's OnClick list calls that method on a component of that type (or a subtype).</summary>
+    static bool Calls(Button button, string typeName, string methodName)
     {
-        return Enumerable.Range(0, button.onClick.GetPersistentEventCount())
-            .Any(i => button.onClick.GetPersistentTarget(i) == comp && button.onClick.GetPersistentMethodName(i) == methodName);
+        return Enumerable.Range(0, button.onClick.GetPersistentEventCount()).Any(i =>
+            button.onClick.GetPersistentMethodName(i) == methodName && button.onClick.GetPersistentTarget(i) != null
+            && TypeAndBases(button.onClick.GetPersistentTarget(i).GetType()).Any(t => t.Name == typeName));
     }
 
-    static object Convert(string s, Type t)
+    static IEnumerable<Type> TypeAndBases(Type t)
     {
-        if (t.IsEnum) return Enum.Parse(t, s);
-        if (t == typeof(GameObject)) return GameObject.Find(s);
-        return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        for (; t != null; t = t.BaseType) yield return t;
     }
 
     /// <summary>A point "X Y" on the screen, or the screen point of the named active object.</summary>

@@ -65,13 +65,7 @@ public static partial class Scenes
         GamePanelUI ui = panel.AddComponent<GamePanelUI>();
         foreach (GameObject b in new[] { ui.Gskill_spoon, ui.Gskill_dropper, ui.Gskill_brush, ui.Gskill_xipai, ui.Gskill_cream })
             b.AddComponent<SkilliNumber>();
-        // Its buttons' OnClick, as the prefab held them.
-        ui.Pause_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "Pause");
-        ui.Skill1_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "spoonSkill");
-        ui.Skill2_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_dropper");
-        ui.Skill3_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_brush");
-        ui.Skill4_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_xipai");
-        ui.Skill5_Btn.AddComponent<Button>().onClick.AddPersistentListener(ui, "skill_cream");
+        Wire(ui);
         Resources.RegisterPrefab(UIManager.UIPrefabPath + "GamePanelUI", panel);
 
         PassLevel pass = new GameObject("PassLevel").AddComponent<PassLevel>();

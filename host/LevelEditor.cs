@@ -20,10 +20,6 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
 
         new GameObject("GameController").AddComponent<GameController>();
-        // Started as its own scene, with no boot before it, the editor holds the sound and music players that
-        // the level it plays needs (the boot's are kept across scenes otherwise).
-        if (!SoundController.Sound) new GameObject("SoundController").AddComponent<SoundController>();
-        if (!MusicController.Music) new GameObject("MusicController").AddComponent<MusicController>();
 
         // The goal panels' script (Awake publishes EditorLevelType.mEditorLevelType) and the piece picker,
         // hidden until a goal slot opens it.
@@ -50,6 +46,7 @@ public static partial class Scenes
         picker.levelTypeObj = null;
         Object.DestroyImmediate(levelType.LevelSelect);
         levelType.LevelSelect = select;
+        Wire(levelType);
         typeObj.SetActive(true);
 
         // The editor; its board layers share one origin, cell (0, 0) (cells are placed by
@@ -99,6 +96,7 @@ public static partial class Scenes
                      editor.xuegaoTr, editor.qiaokeliTr, editor.lanTr, editor.laohuTr, editor.mubiaoTr })
             panel.SetActive(false);
 
+        Wire(editor);
         editorGo.SetActive(true);
     }
 
@@ -141,7 +139,7 @@ public static partial class Scenes
         go.AddComponent<Image>();
         EditorSelectObj obj = go.AddComponent<EditorSelectObj>();
         Object.DestroyImmediate(obj.sp.gameObject);   // initObj takes the button's own Image
-        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "SelectObj");
+        Wire(obj);
         return go;
     }
 
@@ -152,7 +150,7 @@ public static partial class Scenes
         Resources.RegisterPrefab("Prefabs/LevelEditor/EditorLevelTypeObj", go);
         go.AddComponent<Image>();
         EditorLevelTypeObj obj = go.AddComponent<EditorLevelTypeObj>();
-        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "Select");
+        Wire(obj);
         return go;
     }
 
@@ -163,7 +161,7 @@ public static partial class Scenes
         Resources.RegisterPrefab("Prefabs/LevelEditor/EditorLevelSelectObj", go);
         go.AddComponent<Image>();
         EditorLevelSelectObj obj = go.AddComponent<EditorLevelSelectObj>();
-        go.AddComponent<Button>().onClick.AddPersistentListener(obj, "select");
+        Wire(obj);
         return go;
     }
 }

@@ -25,7 +25,7 @@ public static partial class Scenes
 
         GameObject top = new GameObject("LevelSceneUI");
         top.transform.SetParent(canvas.transform, false);
-        top.AddComponent<LevelSceneUI>();
+        Wire(top.AddComponent<LevelSceneUI>());
 
         GameObject loading = new GameObject("LoadingSceneUI");
         loading.transform.SetParent(canvas.transform, false);
@@ -38,10 +38,9 @@ public static partial class Scenes
         new GameObject("mask").AddComponent<Image>().transform.SetParent(setting.transform, false);
         new GameObject("Panel").transform.SetParent(setting.transform, false);
         SettingUI settingUI = setting.AddComponent<SettingUI>();
-        // The panel's box (a press on it keeps the panel open; one outside closes it) and its switches' OnClick.
+        // The panel's box (a press on it keeps the panel open; one outside closes it).
         setting.AddComponent<BoxCollider2D>().size = new Vector2(6f, 8f);
-        settingUI.MusicScrollbar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(settingUI, "setMusicBtn");
-        settingUI.SoundScrollbar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(settingUI, "setSoundBtn");
+        Wire(settingUI);
         foreach (Scrollbar bar in new[] { settingUI.MusicScrollbar, settingUI.SoundScrollbar })
         {
             GameObject handle = new GameObject("Handle");

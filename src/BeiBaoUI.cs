@@ -32,6 +32,8 @@ public class BeiBaoUI : BaseUI
             obj.transform.SetParent(ItemParent.transform, false);
             obj.SetActive(true);
             obj.name = "Item" + LSkillID[i];
+            int id = LSkillID[i];
+            obj.GetComponent<Button>().onClick.AddListener(() => ClickBuy(id));
             LItem.Add(obj.GetComponent<ChinaSign1>());
         }
         ResCount();

@@ -510,7 +510,7 @@ namespace UnityEngine
             {
                 var ne = (Events.UnityEventBase)Activator.CreateInstance(t);
                 foreach (var p in ev.m_Persistent)
-                    ne.m_Persistent.Add(new KeyValuePair<Object, string>(p.Key != null && map.TryGetValue(p.Key, out var mt) ? mt : p.Key, p.Value));
+                    ne.m_Persistent.Add((p.target != null && map.TryGetValue(p.target, out var mt) ? mt : p.target, p.method, p.argument));
                 result = ne; return true;
             }
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent (runtime listeners, and the
-// persistent calls a scene or prefab holds: a target object and a method name, copied by Instantiate).
+// persistent calls a scene or prefab holds: a target object, a method name and its argument, copied by Instantiate).
 using System;
 using System.Collections.Generic;
 
@@ -12,18 +12,26 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal List<KeyValuePair<Object, string>> m_Persistent = new List<KeyValuePair<Object, string>>();
+        internal List<(Object target, string method, object argument)> m_Persistent = new List<(Object, string, object)>();
         public abstract void RemoveAllListeners();
         public int GetPersistentEventCount() { return m_Persistent.Count; }
-        public Object GetPersistentTarget(int index) { return m_Persistent[index].Key; }
-        public string GetPersistentMethodName(int index) { return m_Persistent[index].Value; }
-        /// <summary>What the inspector's OnClick list holds: calls methodName (no arguments) on target.</summary>
-        public void AddPersistentListener(Object target, string methodName) { m_Persistent.Add(new KeyValuePair<Object, string>(target, methodName)); }
+        public Object GetPersistentTarget(int index) { return m_Persistent[index].target; }
+        public string GetPersistentMethodName(int index) { return m_Persistent[index].method; }
+        /// <summary>What the inspector's OnClick list holds: calls methodName on target, with the argument set
+        /// there (none, or one bool, int, float, string or object).</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null) { m_Persistent.Add((target, methodName, argument)); }
         protected void InvokePersistent()
         {
             foreach (var p in m_Persistent.ToArray())
-                if (p.Key != null)
-                    p.Key.GetType().GetMethod(p.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(p.Key, null);
+                if (p.target != null)
+                {
+                    object[] args = p.argument == null ? new object[0] : new[] { p.argument };
+                    System.Reflection.MethodInfo m = null;
+                    for (Type t = p.target.GetType(); m == null && t != null; t = t.BaseType)
+                        m = Array.Find(t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly),
+                            x => x.Name == p.method && x.GetParameters().Length == args.Length);
+                    m.Invoke(p.target, args);
+                }
         }
     }
 

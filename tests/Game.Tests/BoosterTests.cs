@@ -15,20 +15,24 @@ public class BoosterTests
     static GameHost ToMap(int passed)
     {
         GameHost host = Play.Start("wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         Singleton<DataManager>.Instance.SaveDBKey("DB_iNowPassLevelID", passed);
         return host;
     }
 
     /// <summary>A player who has passed levels 1 to 4 and unlocked the boosters, in level 5 (6×6, a floor to
     /// lay: no booster wins it by chance).</summary>
-    static GameHost InLevel(params string[] onPlayUI)
+    static GameHost InLevel(params string[] onPlayUI) { return InLevel(false, onPlayUI); }
+
+    /// <summary>As above; with videoReward, the ad service reports the PlayUI reward video watched.</summary>
+    static GameHost InLevel(bool videoReward, params string[] onPlayUI)
     {
         GameHost host = ToMap(4);
         foreach (int n in new[] { 1, 2, 3, 4, 5, 9, 10, 11 }) Singleton<DataManager>.Instance.SaveDBKey("DB_SkillOpen_" + n, 0);
         host.Run("tap Level5");
         host.Run("wait 1");
         foreach (string c in onPlayUI) { host.Run(c); host.Run("wait 1"); }
+        if (videoReward) PlayUI.action.ResultVideo();
         host.Run("call PlayUI.PlayGame");
         host.Run("wait 6");
         return host;
@@ -221,7 +225,7 @@ public class BoosterTests
     [Fact]
     public void ThePreGameBoostersAndTheExtraMovesRewardAreSpentWhenTheLevelStarts()
     {
-        GameHost host = InLevel("tap SkillPlayBtn1", "tap SkillPlayBtn2", "tap SkillPlayBtn3", "call PlayUI.ResultVideo");
+        GameHost host = InLevel(true, "tap SkillPlayBtn1", "tap SkillPlayBtn2", "tap SkillPlayBtn3");
         host.Run("wait 12");
         Assert.Equal(40 + 5 + 3, LevelManager.iNowMove);
         List<SkillType> specials = Board.Cast<CandyObj>().Select(o => o.candy.skillType).Where(s => s != SkillType.NONE).ToList();
@@ -296,7 +300,7 @@ public class BoosterTests
         for (int attempt = 0; ; attempt++)
         {
             GameHost host = Play.Start("wait 3");
-            if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+            if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
             host.Run("tap Level1");
             host.Run("wait 1");
             host.Run("call PlayUI.PlayGame");

@@ -146,7 +146,7 @@ public class EditorTests
     public void TheEditorOpensFromALevelWithThatLevelLoaded()
     {
         GameHost host = Play.Start("wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         host.Run("tap Level1");
         host.Run("wait 1");
         host.Run("call PlayUI.PlayGame");

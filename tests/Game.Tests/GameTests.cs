@@ -18,7 +18,7 @@ public static class Level
     {
         Random.InitState(n);
         GameHost host = dir == null ? Play.Start("wait 3") : Play.StartIn(dir, "wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         host.Run("tap Level" + n);
         host.Run("wait 1");
         host.Run("call PlayUI.PlayGame");
@@ -153,7 +153,7 @@ public class GameTests
 
         // After a restart the stars are still there and level 2 can be played.
         host = Play.StartIn(dir, "wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         Assert.Equal(stars, Singleton<DataManager>.Instance.GetDBKey("DB_LevelStar_1", 0));
         Assert.Equal(1, User.iNowPassLevelID);
         host.Run("tap Level2");

@@ -15,7 +15,7 @@ public class LevelTypeTests
     {
         Random.InitState(n);
         GameHost host = Play.Start("wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         Singleton<UserManager>.Instance.iNowPassLevelID = n - 1;
         host.Run("tap Level" + n);
         host.Run("wait 1");

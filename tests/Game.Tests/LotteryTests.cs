@@ -17,7 +17,7 @@ public class LotteryTests
     public void TheSpinGrantsOnceADay_ASecondSpinGrantsNothing()
     {
         GameHost host = Play.Start("wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         Assert.True(LevelSceneUI.action.LotterUIHongdian.activeInHierarchy);
         host.Run("call LevelSceneUI.OpenLotteryUI");
         host.Run("wait 1");

@@ -8,7 +8,7 @@ public class MapTests
 
     static void CloseSale(GameHost host)
     {
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
     }
 
     [Fact]

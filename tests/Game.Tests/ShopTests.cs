@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Collections.Generic;
 using Billing;
 using Xunit;
@@ -7,11 +9,16 @@ public class ShopTests
     static GameHost ToMap()
     {
         GameHost host = Play.Start("wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
+        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseSaleUI"); host.Run("wait 1"); }
         return host;
     }
 
     static UserManager User { get { return Singleton<UserManager>.Instance; } }
+
+    static string NewDir()
+    {
+        return Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
+    }
 
     [Fact]
     public void RefillingLivesWithGoldFillsThemAndSpendsTheGold()
@@ -67,7 +74,11 @@ public class ShopTests
     [Fact]
     public void APurchaseSetToPaidGrantsItsRowAndTheMapOffersTheNextPack()
     {
-        GameHost host = ToMap();
+        // The pack was offered today, an hour ago: the map shows its button for the rest of the two hours.
+        string dir = NewDir();
+        Play.StartIn(dir, "wait 1");
+        Singleton<DataManager>.Instance.SaveDBKey("DB_sGoogleLibaoTime" + Util.GetNowTime_Day(), Util.GetNowTime() - 3600);
+        GameHost host = Play.StartIn(dir, "wait 3");
         Dictionary<string, string> row = PayManager.GetActivityRow(BuyDaojuLbUI1.PayKey);
         int gold = User.getGold(), spoon = User.getSkill_spoon(true), dropper = User.getSkill_dropper(true), brush = User.getSkill_brush(true);
         host.Run("call LevelSceneUI.OpenGoogleLB");
@@ -97,11 +108,13 @@ public class ShopTests
     [Fact]
     public void TheBackpackBuysABoosterWithGold()
     {
-        GameHost host = ToMap();
+        // The China edition's mail button opens the backpack.
+        GameHost host = new GameHost(NewDir(), china: true);
+        host.Run("wait 3");
         int gold = User.getGold(), spoon = User.getSkill_spoon(true);
-        host.Run("call LevelSceneUI.ClickOpenBeibaoUI");
+        host.Run("call LevelSceneUI.OpenMessageUI");
         host.Run("wait 1");
-        host.Run("call BeiBaoUI.ClickBuy 1");
+        host.Run("tap Item1");
         host.Run("wait 1");
         int price = Singleton<DataManager>.Instance.BuySkillMoney;
         host.Run("call ReadBuy.Buy");

@@ -12,13 +12,19 @@ public class SignTests
         return Path.Combine(Path.GetTempPath(), "match3-test-sign-" + Guid.NewGuid().ToString("N"));
     }
 
-    /// <summary>A run to the map, where the player opens the sign-in panel and claims.</summary>
+    /// <summary>A player who has passed level 19: from then on the map opens the sign-in panel by itself, once a day.</summary>
+    static string PastLevel19()
+    {
+        string dir = NewDir();
+        Play.StartIn(dir, "wait 1");
+        Data.SaveDBKey("DB_iNowPassLevelID", 19);
+        return dir;
+    }
+
+    /// <summary>A run to the map, where the sign-in panel opens and the player claims.</summary>
     static GameHost Claim(string dir)
     {
         GameHost host = Play.StartIn(dir, "wait 3");
-        if (Play.Active<BuySaleUI>() != null) { host.Run("call BuySaleUI.CloseUI"); host.Run("wait 1"); }
-        host.Run("call LevelSceneUI.OpenSignBtnUI");
-        host.Run("wait 1");
         Assert.NotNull(Play.Active<SignUI>());
         host.Run("call SignUI.ClickUpdate");
         host.Run("wait 1");
@@ -37,8 +43,7 @@ public class SignTests
     [Fact]
     public void AClaimGrantsTheDaysRewardAndCountsTheStreak()
     {
-        string dir = NewDir();
-        Play.StartIn(dir, "wait 3");
+        string dir = PastLevel19();
         int gold = User.getGold();
         Assert.Equal("6", Data.dDataSign["1"]["icon"]);
         Claim(dir);
@@ -50,11 +55,12 @@ public class SignTests
     [Fact]
     public void ASecondClaimTheSameDayGrantsNothing()
     {
-        string dir = NewDir();
+        string dir = PastLevel19();
         Claim(dir).Run("wait 4");
         Assert.Null(Play.Active<SignUI>());
         int gold = User.getGold();
-        Claim(dir);
+        Play.StartIn(dir, "wait 3");
+        Assert.Null(Play.Active<SignUI>());
         Assert.Equal(gold, User.getGold());
         Assert.Equal(1, Data.GetDBKey("DB_GGQianDaoCount", 0));
     }
@@ -62,11 +68,10 @@ public class SignTests
     [Fact]
     public void TheNextDayGoesOnWithTheNextReward()
     {
-        string dir = NewDir();
+        string dir = PastLevel19();
         Claim(dir);
         ToNextDay(true);
         Assert.Equal("1", Data.dDataSign["2"]["icon"]);
-        Play.StartIn(dir, "wait 3");
         int spoon = User.getSkill_spoon(true);
         Claim(dir);
         Assert.Equal(spoon + int.Parse(Data.dDataSign["2"]["inumber1"]), User.getSkill_spoon(true));
@@ -76,7 +81,7 @@ public class SignTests
     [Fact]
     public void AMissedDayStartsTheStreakOver()
     {
-        string dir = NewDir();
+        string dir = PastLevel19();
         Claim(dir);
         ToNextDay(false);
         int gold = User.getGold();
