@@ -246,7 +246,7 @@ public class LevelTypeTests
     {
         GameHost host = StartLevel(6);
         string[,] ice = Singleton<LevelManager>.Instance.ice;
-        int ices = Goal("A_1_1"), cookies = Goal("CO1");
+        int ices = Goal("A_1_1");
 
         Lay((1, 0, "A"), (1, 1, "A"), (1, 2, "B"), (2, 2, "A"));
         Swap(host, 1, 2, 2, 2);
@@ -269,6 +269,9 @@ public class LevelTypeTests
         Assert.StartsWith("X#", ice[5, 5]);
         Assert.True(Goal("A_1_1") < ices);
 
+        // Level 11: the cookies' level, a cookie at (0,3).
+        host = StartLevel(11);
+        int cookies = Goal("CO1");
         Lay((0, 2, "A"), (0, 3, "A"), (0, 4, "B"), (1, 4, "A"));
         Swap(host, 0, 4, 1, 4);
         host.Run("wait 1");
