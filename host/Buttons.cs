@@ -1,7 +1,7 @@
-// The buttons' OnClick lists, as the game's prefabs and scenes held them, in one place: for each component, the
-// button object (the field that holds it, a child of that name where the code names none, or "" for its own) and the method it
-// calls, with an argument only where the button passes one. The panels' prefab templates are registered here;
-// the scenes' setups wire their own objects (Scenes.Wire).
+// The buttons' OnClick lists, as the game's prefabs and scenes held them, in one place: for each component,
+// the button object (the field that holds it, a child of that name where the code names none, or "" for its
+// own object) and the method it calls, with an argument only where the button passes one. The panels' prefab
+// templates are registered here; the scenes' setups wire their own objects (Scenes.Wire).
 using System;
 using System.Collections.Generic;
 using System.Linq;
