@@ -11,11 +11,6 @@ public class EditorTests
         return new GameHost(dir, false, "LevelEditor");
     }
 
-    static string NewDir()
-    {
-        return Path.Combine(Path.GetTempPath(), "match3-test-editor-" + Guid.NewGuid().ToString("N"));
-    }
-
     static string LevelFile(int n)
     {
         return Path.Combine(Application.dataPath, "Resources", "Data", "level", "lv" + n + ".txt");
@@ -92,7 +87,7 @@ public class EditorTests
     [Fact]
     public void APaintedLevelSavedLoadsBackWithItsCellsAndGoalsAndPlays()
     {
-        string dir = NewDir();
+        string dir = Play.NewDir();
         const int level = 9001;
         try
         {
@@ -164,7 +159,7 @@ public class EditorTests
     [Fact]
     public void NewMapsFitOnTheScreenAfterALevelOfAnotherSizeWasLoaded()
     {
-        GameHost host = OpenEditor(NewDir());
+        GameHost host = OpenEditor(Play.NewDir());
         Load(host, 1);
         foreach (int size in new[] { 6, 9 })
         {
@@ -180,7 +175,7 @@ public class EditorTests
     [Fact]
     public void DeleteClearsTheChosenLayerOfANewMap()
     {
-        GameHost host = OpenEditor(NewDir());
+        GameHost host = OpenEditor(Play.NewDir());
         NewMap(host, 6, 6);
         host.Run("pick dropdown 4");
         host.Run("tap EditorSelectObj(Clone)[0]");
@@ -196,7 +191,7 @@ public class EditorTests
     [Fact]
     public void PortalPairsAndWallTopsKeepTheirNumbersThroughSaveAndLoad()
     {
-        string dir = NewDir();
+        string dir = Play.NewDir();
         const int level = 9002;
         try
         {

@@ -136,7 +136,7 @@ public class GameTests
     [Fact]
     public void MeetingTheGoalWinsSavesTheStarsAndOpensTheNextLevel()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "match3-test-win-" + System.Guid.NewGuid().ToString("N"));
+        string dir = Play.NewDir();
         GameHost host = Level.Start(1, dir);
         for (int i = 0; i < 20 && !PassLevel.isWinFlag; i++) Level.MakeAMove(host);
         // The moves left become specials that go off one by one before WinUI opens.

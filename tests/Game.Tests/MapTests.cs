@@ -46,7 +46,7 @@ public class MapTests
     [Fact]
     public void MusicAndSoundSwitchedOffStayOffAfterARestart()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "match3-test-settings-" + System.Guid.NewGuid().ToString("N"));
+        string dir = Play.NewDir();
         GameHost host = Play.StartIn(dir, ToMap);
         CloseSale(host);
         host.Run("call LevelSceneUI.OpenSettingUI");

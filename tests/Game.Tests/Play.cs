@@ -12,8 +12,13 @@ public static class Play
     /// <summary>Starts the game as a new player and runs the given host commands.</summary>
     public static GameHost Start(params string[] commands)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
-        return StartIn(dir, commands);
+        return StartIn(NewDir(), commands);
+    }
+
+    /// <summary>A new folder for a player's saves.</summary>
+    public static string NewDir()
+    {
+        return Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
     }
 
     public static GameHost StartIn(string dir, params string[] commands)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,11 +7,6 @@ using Xunit;
 public class PromotionTests
 {
     static DataManager Data { get { return Singleton<DataManager>.Instance; } }
-
-    static string NewDir()
-    {
-        return Path.Combine(Path.GetTempPath(), "match3-test-promo-" + Guid.NewGuid().ToString("N"));
-    }
 
     [Fact]
     public void TheFirstRunPicksTheTopOrderPromotionAndTheMapShowsItsSale()
@@ -29,7 +23,7 @@ public class PromotionTests
     [Fact]
     public void WhenThePromotionEndsItsCooldownSkipsItForTheNextOrder()
     {
-        string dir = NewDir();
+        string dir = Play.NewDir();
         Play.StartIn(dir, "wait 3");
         Data.SaveDBKey("db_Activate_Now", DataManager.GetAudioNowTime() - 1);
         Play.StartIn(dir, "wait 3");
@@ -56,7 +50,7 @@ public class PromotionTests
         Action<string> old = EngineHost.Output;
         try
         {
-            GameHost host = new GameHost(NewDir(), china: true);
+            GameHost host = new GameHost(Play.NewDir(), china: true);
             host.Run("wait 3");
             Singleton<UserManager>.Instance.addPower(-3, false);
             EngineHost.Output = output.Add;
@@ -81,7 +75,7 @@ public class PromotionTests
         Action<string> old = EngineHost.Output;
         try
         {
-            GameHost host = new GameHost(NewDir(), china: true);
+            GameHost host = new GameHost(Play.NewDir(), china: true);
             host.Run("wait 3");
             EngineHost.Output = output.Add;
             host.Run("pause");

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Collections.Generic;
 using Billing;
 using Xunit;
@@ -14,11 +12,6 @@ public class ShopTests
     }
 
     static UserManager User { get { return Singleton<UserManager>.Instance; } }
-
-    static string NewDir()
-    {
-        return Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
-    }
 
     [Fact]
     public void RefillingLivesWithGoldFillsThemAndSpendsTheGold()
@@ -75,7 +68,7 @@ public class ShopTests
     public void APurchaseSetToPaidGrantsItsRowAndTheMapOffersTheNextPack()
     {
         // The pack was offered today, an hour ago: the map shows its button for the rest of the two hours.
-        string dir = NewDir();
+        string dir = Play.NewDir();
         Play.StartIn(dir, "wait 1");
         Singleton<DataManager>.Instance.SaveDBKey("DB_sGoogleLibaoTime" + Util.GetNowTime_Day(), Util.GetNowTime() - 3600);
         GameHost host = Play.StartIn(dir, "wait 3");
@@ -109,7 +102,7 @@ public class ShopTests
     public void TheBackpackBuysABoosterWithGold()
     {
         // The China edition's mail button opens the backpack.
-        GameHost host = new GameHost(NewDir(), china: true);
+        GameHost host = new GameHost(Play.NewDir(), china: true);
         host.Run("wait 3");
         int gold = User.getGold(), spoon = User.getSkill_spoon(true);
         host.Run("call LevelSceneUI.OpenMessageUI");

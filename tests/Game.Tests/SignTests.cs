@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 public class SignTests
@@ -7,15 +5,10 @@ public class SignTests
     static DataManager Data { get { return Singleton<DataManager>.Instance; } }
     static UserManager User { get { return Singleton<UserManager>.Instance; } }
 
-    static string NewDir()
-    {
-        return Path.Combine(Path.GetTempPath(), "match3-test-sign-" + Guid.NewGuid().ToString("N"));
-    }
-
     /// <summary>A player who has passed level 19: from then on the map opens the sign-in panel by itself, once a day.</summary>
     static string PastLevel19()
     {
-        string dir = NewDir();
+        string dir = Play.NewDir();
         Play.StartIn(dir, "wait 1");
         Data.SaveDBKey("DB_iNowPassLevelID", 19);
         return dir;
