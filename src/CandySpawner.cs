@@ -70,7 +70,7 @@ public class CandySpawner : MonoBehaviour
 						GribSpawner.spawn.BarrierArray[i,j].GetComponent<SpriteRenderer>().sortingOrder = 1000;
 					}
 					
-					skill_ball ball = CandyObjArray[i,j].skill_ballObj.GetComponent<skill_ball>();
+					skill_ball ball = CandyObjArray[i,j] != null ? CandyObjArray[i,j].skill_ballObj.GetComponent<skill_ball>() : null;
 					if(ball != null)
 					{
 						ball.ball.GetComponent<SpriteRenderer>().sortingOrder = 1000;
@@ -112,15 +112,13 @@ public class CandySpawner : MonoBehaviour
 					if(GribSpawner.spawn.BarrierArray[i,j] != null)
 					{	
 						GribSpawner.spawn.BarrierArray[i,j].GetComponent<SpriteRenderer>().sortingOrder = 0;
-						
-						
-						skill_ball ball = CandyObjArray[i,j].skill_ballObj.GetComponent<skill_ball>();
-						if(ball != null)
-						{
-							ball.ball.GetComponent<SpriteRenderer>().sortingOrder = 0;
-						    ball.di.GetComponent<SpriteRenderer>().sortingOrder = 0;
-						}
-						
+					}
+					
+					skill_ball ball = CandyObjArray[i,j] != null ? CandyObjArray[i,j].skill_ballObj.GetComponent<skill_ball>() : null;
+					if(ball != null)
+					{
+						ball.ball.GetComponent<SpriteRenderer>().sortingOrder = 0;
+					    ball.di.GetComponent<SpriteRenderer>().sortingOrder = 0;
 					}
 				}
 			}

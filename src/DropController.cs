@@ -367,7 +367,7 @@ public class DropController : MonoBehaviour
                         }
   
                         //检测掉落物能否往下掉落
-                        string subKey = Singleton<LevelManager>.Instance.sub[j,i];
+                        string subKey = Singleton<LevelManager>.Instance.sub[k,i];
                         string _subKey = LevelManager.GetSubKeyByID(subKey);
 
                         if(CandySpawner.spawn.CandyObjArray[k,i]) { 
@@ -1027,9 +1027,8 @@ public class DropController : MonoBehaviour
                     string links1 = Singleton< LevelManager >.Instance.top[j, i];    //获得掉落物所在格子的顶层物体id
                     string linkId1 = LevelManager.GetTopIndexByID(links1);
                     
-                    // Each matching entrance sends its piece to the same exit. DropTo is assumed
-                    // to mark the exit as occupied, because the check for an occupied exit at the
-                    // top runs only once.
+                    // The first matching entrance sends its piece to the exit; DropTo marks the
+                    // exit as occupied, so the search ends there.
                     if(_id=="I"&& linkId1==linkId && CandySpawner.spawn.CandyObjArray[j,i] && CandySpawner.spawn.CandyObjArray[j,i].candy.State == CandyState.NORMAL && !CandySpawner.spawn.CandyObjArray[j,i].candyObjAnim.IsHighShaking && Singleton<DataManager>.Instance.dDataGameObj[CandySpawner.spawn.CandyObjArray[j,i].candy.Key]["iscanmovedown"]=="Y") {
 
                         
@@ -1037,6 +1036,7 @@ public class DropController : MonoBehaviour
                             EffectSpawner.spawn.PlayDoorEffect(j, i,1);
                             CandySpawner.spawn.CandyObjArray[j,i].DropTo (mrow, mcol);
                             fallExistingByCol (i);
+                            return;
                     }
                     
                 }

@@ -211,8 +211,13 @@ public class GamePanelUI : BaseUI {
 			_fx_Candy4.transform.SetParent(CandySpawner.spawn.CandyParent.transform, false);
 			_fx_Candy4.transform.position = new Vector3(0, 0, 0);
 
-			// The pick below assumes the list holds at least one eligible cell.
+			// With no eligible cell the effect is dropped and the booster is not spent.
 			List<Vector2> Bai = GetBaiMingdan();
+			if (Bai.Count == 0)
+			{
+				Destroy(_fx_Candy4);
+				yield break;
+			}
 			Vector2 rowcol = Bai[Random.Range(0, Bai.Count)];
 			CandyObj _CandyObj = CandySpawner.spawn.CandyObjArray[(int)rowcol.x, (int)rowcol.y];
 			Vector2 endpos = _CandyObj.transform.position;
@@ -296,6 +301,11 @@ public class GamePanelUI : BaseUI {
 			_fx_Candy5.transform.position = new Vector3(0, 0, 0);
 
 			List<Vector2> Bai = GetBaiMingdan();
+			if (Bai.Count == 0)
+			{
+				Destroy(_fx_Candy5);
+				yield break;
+			}
 			Vector2 rowcol = Bai[Random.Range(0, Bai.Count)];
 			CandyObj _CandyObj = CandySpawner.spawn.CandyObjArray[(int)rowcol.x, (int)rowcol.y];
 			Vector2 endpos = _CandyObj.transform.position;

@@ -173,9 +173,11 @@ public class PassLevel : MonoBehaviour
 			for (int row = 0; row < Singleton<LevelManager>.Instance.GribVisibleSize.height; row++)
 			{
 				// A top piece still jumping means the board is settling, so the shuffle is
-				// abandoned rather than run on a moving board.
+				// abandoned rather than run on a moving board, and the board is let go again.
 				if ((bool)TopSpawner.spawn.TopObjArray[row, col2] && TopSpawner.spawn.TopObjArray[row, col2].isJump)
 				{
+					isRestChange = false;
+					DataManager.bSkillIng = false;
 					yield break;
 				}
 			}
@@ -215,6 +217,7 @@ public class PassLevel : MonoBehaviour
 				if (j >= 7000)
 				{
 					DataManager.bSkillIng = false;
+					isRestChange = false;
 					Singleton<UIManager>.Instance.OpenUI(EnumUIType.LoseUI);
 					break;
 				}
@@ -246,6 +249,10 @@ public class PassLevel : MonoBehaviour
 				}
 				CandyShuffle(false, bauto);
 			}
+		}
+		else
+		{
+			isRestChange = false;
 		}
 		yield return new WaitForSeconds(0.1f);
 	}
@@ -652,10 +659,10 @@ public class PassLevel : MonoBehaviour
 		if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.COMMON)
 		{
 			// The new character reuses the slot freed first, which SetTargetRemaining recorded.
-			// _ltmpMyPosIndex is read at index 0 and is not trimmed here.
 			Sprite_cow sprite_cow = CreateSprite(_ltmpMyPos[0], _ltmpMyPosTo[0], AllTarget[LeveNum].key, 0f, AllTarget[LeveNum].value, _ltmpMyPosIndex[0]);
 			_ltmpMyPos.Remove(_ltmpMyPos[0]);
 			_ltmpMyPosTo.Remove(_ltmpMyPosTo[0]);
+			_ltmpMyPosIndex.Remove(_ltmpMyPosIndex[0]);
 			lSprite_cow.Add(sprite_cow);
 		}
 		else if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.TIGER)

@@ -99,18 +99,26 @@ public class SkillLevel : MonoBehaviour
             }
             else if (TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y] && TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y].top.Key == "T")
             {
+                ClickGameObj = null;
+                if (LastSelectCandy != null) HideSkillTip(LastSelectCandy);
                 return;
             }
             else if (TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y] && TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y].top.Key == "T2")
             {
+                ClickGameObj = null;
+                if (LastSelectCandy != null) HideSkillTip(LastSelectCandy);
                 return;
             }
             else if (TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y] && TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y].top.Key == "X1")
             {
+                ClickGameObj = null;
+                if (LastSelectCandy != null) HideSkillTip(LastSelectCandy);
                 return;
             }
             else if (TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y] && TopSpawner.spawn.TopObjArray[(int)candyobj.candy.Position.x, (int)candyobj.candy.Position.y].top.Key == "X2")
             {
+                ClickGameObj = null;
+                if (LastSelectCandy != null) HideSkillTip(LastSelectCandy);
                 return;
             }
 

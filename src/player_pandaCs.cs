@@ -13,7 +13,7 @@ public class player_pandaCs : MonoBehaviour
         // The End handler stays subscribed, so it also fires when the looping idle is replaced or
         // cleared.
         skelet.state.End += ( state , trackIndex) =>  {
-			skelet.Initialize (true);
+			skelet.Initialize (false);
 			skelet.state.SetAnimation (0, "static", true);
 		};
     }

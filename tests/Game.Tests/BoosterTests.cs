@@ -170,6 +170,52 @@ public class BoosterTests
         AssertBackInPlay(host);
     }
 
+    /// <summary>A player who has passed the levels before level n and unlocked the boosters, in level n.</summary>
+    static GameHost InLevelN(int n)
+    {
+        GameHost host = ToMap(n - 1);
+        foreach (int k in new[] { 1, 2, 3, 4, 5 }) Singleton<DataManager>.Instance.SaveDBKey("DB_SkillOpen_" + k, 0);
+        host.Run("tap Level" + n);
+        host.Run("wait 1");
+        host.Run("call PlayUI.PlayGame");
+        host.Run("wait 6");
+        return host;
+    }
+
+    [Fact]
+    public void TheSpoonHeldFromAPieceOntoALockedOneAndReleasedThereTakesNothing()
+    {
+        GameHost host = InLevelN(7);
+        CandyObj locked = Board[2, 2];   // level 7 has a lock (T) at (2,2)
+        Assert.Equal("T", TopSpawner.spawn.TopObjArray[2, 2].top.Key);
+        host.Run("call GamePanelUI.spoonSkill");
+        host.Run("wait 1");
+        host.Run("drag " + Board[2, 1].name + " " + locked.name);
+        host.Run("wait 6");
+        Assert.True(locked != null);
+        Assert.Equal("T", TopSpawner.spawn.TopObjArray[2, 2].top.Key);
+        Assert.Equal(1, User.getSkill_spoon());
+    }
+
+    [Fact]
+    public void TheShuffleUsedAsTheWolfsLocksLandLeavesTheBoardPlayable()
+    {
+        Random.InitState(4);   // a board these three moves don't win
+        GameHost host = InLevelN(4);
+        for (int i = 0; i < 3; i++) MakeAMove(host);
+        // wolfbout 3: the wolf throws its locks; the player opens the shuffle and taps a piece as they land.
+        host.Run("call GamePanelUI.skill_xipai");
+        host.Run("wait 0.3");
+        TopObj[,] tops = TopSpawner.spawn.TopObjArray;
+        for (int i = 0; i < 60 && !tops.Cast<TopObj>().Any(t => t != null && t.isJump); i++) host.Run("wait 0.05");
+        Assert.Contains(tops.Cast<TopObj>(), t => t != null && t.isJump);
+        CandyObj piece = Board.Cast<CandyObj>().First(o => o != null && o.candy.Key.Length == 1 && tops[(int)o.candy.Position.x, (int)o.candy.Position.y] == null);
+        host.Run("tap " + piece.name);
+        host.Run("wait 4");
+        Assert.False(PassLevel.action.isRestChange);
+        AssertBackInPlay(host);
+    }
+
     [Fact]
     public void TappingTheBoostersIconPutsItBackUnused()
     {

@@ -203,6 +203,21 @@ public class LevelTypeTests
     }
 
     [Fact]
+    public void TwoEntrancesOfOnePortalSendOnePieceIntoItsEmptyExit()
+    {
+        GameHost host = StartLevel(7);
+        // A second entrance linked to the exit at (6,6), at (0,1) beside the level's own at (0,0).
+        Singleton<LevelManager>.Instance.top[0, 1] = "I#1#0000#";
+        TopSpawner.spawn.CreateTop(0, 1, "I", 1, "0000");
+        CandyObj[] entering = { At(0, 0), At(0, 1) };
+        Lay((6, 3, "D"), (6, 4, "A"), (6, 5, "A"), (6, 6, "B"), (5, 6, "A"));
+        Swap(host, 5, 6, 6, 6);
+        host.Run("wait 0.5");
+        Settle(host);
+        Assert.All(entering, o => Assert.True(o == null || At((int)o.candy.Position.x, (int)o.candy.Position.y) == o));
+    }
+
+    [Fact]
     public void TheBeltTurnsOneCellAfterAMove_ATrackCarriesItsPiecesOnToItsEnd()
     {
         GameHost host = StartLevel(8);
