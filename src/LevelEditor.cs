@@ -1237,8 +1237,7 @@ public class LevelEditor : MonoBehaviour
                     Destroy(CellObjArray[row, col].gameObject);
                 }
 
-                // Sub cells are set to null here, and SaveLevel reads sub cells without a null
-                // check. A map whose sub layer was cleared must be repainted before it is saved.
+                // Sub cells are set to null here; SaveLevel writes a cell left null as "X".
                 CellObjArray[row, col] = null;
             }
         }
@@ -2245,8 +2244,9 @@ public class LevelEditor : MonoBehaviour
                     iceTempObj[(iMaxRows - 1) - a, b] = script;
 
                     // The ice's anchor cell gets index 0 and every extra cell its shape covers
-                    // gets index 1. A covered cell overwrites any entry written there before, and
-                    // a later anchor at that cell overwrites it in turn.
+                    // gets index 1, save the cells that fall off the grid. A covered cell
+                    // overwrites any entry written there before, and a later anchor at that cell
+                    // overwrites it in turn.
                     List<Vector2> _pos = GetPosList((iMaxRows - 1) - a, b,
                         IceArray[(iMaxRows - 1) - a, b].shape,
                         IceArray[(iMaxRows - 1) - a, b].direction);
@@ -2257,7 +2257,10 @@ public class LevelEditor : MonoBehaviour
                         TempIceObj script1 = new TempIceObj();
                         script1.index = 1;
                         script1.key = IceArray[(iMaxRows - 1) - a, b].Key;
-                        iceTempObj[(int) _pos[k].x, (int) _pos[k].y] = script1;
+                        if (_pos[k].x >= 0 && _pos[k].y < iMaxColoms)
+                        {
+                            iceTempObj[(int) _pos[k].x, (int) _pos[k].y] = script1;
+                        }
                     }
                 }
             }
@@ -2331,10 +2334,10 @@ public class LevelEditor : MonoBehaviour
             string[] mybinArr = new string[iMaxColoms];
             for (int b = 0; b < iMaxColoms; b++)
             {
-                // Every sub cell is dereferenced with no null check. This depends on CreateMap
-                // having filled the whole grid, and on paints replacing cells rather than clearing
-                // them.
-                mybinArr[b] = CellObjArray[(iMaxRows - 1) - a, b].Key + "#@#0#@#";
+                // A sub cell cleared by deleteSub and not painted again is written as "X", the
+                // plain cell CreateMap fills a new map with.
+                mybinArr[b] = (CellObjArray[(iMaxRows - 1) - a, b] != null
+                    ? CellObjArray[(iMaxRows - 1) - a, b].Key : "X") + "#@#0#@#";
             }
 
             resultAsJSON["board"]["sub"].Add(LitJson.JsonMapper.ToJson(mybinArr));
@@ -2373,7 +2376,7 @@ public class LevelEditor : MonoBehaviour
                     script.key = CandyObjArray[(iMaxRows - 1) - a, b].Key;
                     // Only "FM" and "QP" pieces are expanded over their shape. Their covered cells
                     // are numbered 1, 2, 3… in the order GetPosList returns them, and the anchor
-                    // keeps 0.
+                    // keeps 0; cells that fall off the grid are left out but keep their number.
                     if (script.key == "FM" ||
                         script.key == "QP")
                     {
@@ -2387,7 +2390,10 @@ public class LevelEditor : MonoBehaviour
                             TempObj script1 = new TempObj();
                             script1.index = _index++;
                             script1.key = CandyObjArray[(iMaxRows - 1) - a, b].Key;
-                            ObjArr[(int) _pos[k].x, (int) _pos[k].y] = script1;
+                            if (_pos[k].x >= 0 && _pos[k].y < iMaxColoms)
+                            {
+                                ObjArr[(int) _pos[k].x, (int) _pos[k].y] = script1;
+                            }
                         }
                     }
                 }

@@ -77,6 +77,21 @@ public class EditorTests
         host.Run("call LevelEditor.SaveLevel");
     }
 
+    /// <summary>The text SaveLevel writes for the map with SetGoals' goals; the file is deleted after.</summary>
+    static string SavedText(GameHost host, int level)
+    {
+        try
+        {
+            SetGoals(host);
+            SaveAs(host, level);
+            return File.ReadAllText(LevelFile(level));
+        }
+        finally
+        {
+            File.Delete(LevelFile(level));
+        }
+    }
+
     static void Load(GameHost host, int level)
     {
         host.Run("type level " + level);
@@ -186,6 +201,37 @@ public class EditorTests
         LevelEditor editor = LevelEditor.levelEditor;
         Assert.Equal(0, editor.CandyObjArray.Cast<EditorObj>().Count(o => o));
         Assert.Equal(36, editor.CellObjArray.Cast<EditorObj>().Count(o => o));
+    }
+
+    [Fact]
+    public void PiecesHangingOverTheBoardsEdgeSaveTheirCellsOnTheBoard()
+    {
+        GameHost host = OpenEditor(Play.NewDir());
+        NewMap(host, 6, 6);
+        host.Run("pick dropdown 1");                    // 雪糕
+        host.Run("tap EditorSelectObj(Clone)[2]");      // A_2_1, one cell over the bottom row
+        TapCell(host, 0, 0);
+        host.Run("pick dropdown 4");                    // 糖果
+        host.Run("tap EditorSelectObj(Clone)[18]");     // FM, 2×2, one column over the right edge
+        TapCell(host, 5, 5);
+        string text = SavedText(host, 9003);
+        Assert.Contains("[\"A_2_1#0#N#\",", text);
+        Assert.Contains("\"FM#@#0#@#\"]", text);
+        Assert.Contains("\"FM#@#2#@#\"]", text);
+    }
+
+    [Fact]
+    public void AClearedTerrainSavesPlainCellsWhereNoneWasPaintedAgain()
+    {
+        GameHost host = OpenEditor(Play.NewDir());
+        NewMap(host, 6, 6);
+        host.Run("pick dropdown2 0");                   // 地形
+        host.Run("call LevelEditor.deleteLevelData");
+        host.Run("tap EditorSelectObj(Clone)[4]");      // N, a hole
+        TapCell(host, 0, 0);
+        string text = SavedText(host, 9004);
+        Assert.Contains("[\"N#@#0#@#\",\"X#@#0#@#\",", text);
+        Assert.Equal(35, text.Split("\"X#@#0#@#\"").Length - 1);
     }
 
     [Fact]
