@@ -94,8 +94,7 @@ public class PlayUI : BaseUI
     }
 
     /// <summary>
-    /// Levels below 20 always hide the ad reward button; from level 20 on this leaves the button as
-    /// it is.
+    /// Levels below 20 always hide the ad reward button; from level 20 on isshow shows or hides it.
     /// </summary>
     public void adAwardShow(bool isshow)
     {
@@ -104,7 +103,7 @@ public class PlayUI : BaseUI
             AdRewardBtn.SetActive(false);
             return;
         }
-
+        AdRewardBtn.SetActive(isshow);
     }
 
     /// <summary>

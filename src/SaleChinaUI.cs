@@ -92,6 +92,10 @@ public class SaleChinaUI : BaseUI
         }
         if (Singleton<DataManager>.Instance.iSaleKey == 11)
         {
+            if (Singleton<DataManager>.Instance.GetDBKey("CandyDay_BUYLB11", 0) > 0)
+            {
+                return;
+            }
             Reward24();
             ScloseUI();
             return;

@@ -136,11 +136,11 @@ public class SignChinaUI: BaseUI
         }
         iNowQiandaoCount = Singleton<DataManager>.Instance.GetDBKey("DB_GGQianDaoCount", 0);
         // A count of 0 with today claimed means day 7 was claimed today, since claiming day 7
-        // resets the count; setting it to 6 shows all seven days as done. Example: stored count 0
-        // and today's flag 1 give iNowQiandaoCount 6.
+        // resets the count; setting it to 7 shows all seven days as done. Example: stored count 0
+        // and today's flag 1 give iNowQiandaoCount 7.
         if (iNowQiandaoCount == 0 && iNowQiandao == 1)
         {
-            iNowQiandaoCount = 6;
+            iNowQiandaoCount = 7;
         }
     }
 
@@ -297,9 +297,11 @@ public class SignChinaUI: BaseUI
         if (iOverResultiRewardID == 7)
         {
             Singleton<UserManager>.Instance.addPower(iOverResultiRewardCount, true);
-            // Energy is the only grant that also refreshes the level scene, so LevelSceneUI.action
-            // must exist when id 7 is paid.
-            LevelSceneUI.action.RefreshUI();
+            // Energy is the only grant that also refreshes the level scene, when there is one.
+            if (LevelSceneUI.action)
+            {
+                LevelSceneUI.action.RefreshUI();
+            }
         }
         if (iOverResultiRewardID == 8)
         {

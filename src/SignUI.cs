@@ -46,9 +46,9 @@ public class SignUI : BaseUI
     }
     private void InitDay()
     {
-        // Today is claimed and the stored count is 6, so day 7 is ticked here because its cell is
-        // skipped by the loop's tick branch.
-        if (iNowQiandaoCount + 1 == 7 && iNowQiandao != 0)
+        // Today is claimed and the stored count is 0, so day 7 was claimed today; it is ticked here
+        // because its cell is skipped by the loop's tick branch.
+        if (Singleton<DataManager>.Instance.GetDBKey("DB_GGQianDaoCount", 0) == 0 && iNowQiandao != 0)
         {
             SignObl.transform.FindChild("btn7").FindChild("ok").gameObject.SetActive(true);
         }

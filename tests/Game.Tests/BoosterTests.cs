@@ -236,6 +236,18 @@ public class BoosterTests
     }
 
     [Fact]
+    public void FromLevelTwentyTheVideoRewardHidesItsButton()
+    {
+        GameHost host = ToMap(19);
+        host.Run("tap Level20");
+        host.Run("wait 1");
+        PlayUI.action.ResultVideo();
+        host.Run("wait 1");
+        Assert.True(Singleton<DataManager>.Instance.badrewardadd3);
+        Assert.False(PlayUI.action.AdRewardBtn.activeSelf);
+    }
+
+    [Fact]
     public void APreGameBoosterWithNoneLeftOpensTheShop()
     {
         GameHost host = ToMap(2);

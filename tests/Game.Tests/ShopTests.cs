@@ -99,6 +99,26 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheFreePackADayAfterTheFirstLoginIsGrantedOnceForTwoPresses()
+    {
+        string dir = Play.NewDir();
+        new GameHost(dir, china: true).Run("wait 1");
+        Singleton<DataManager>.Instance.SaveDBKey("DB_FirstLoginGetNowTime", Util.GetNowTime() - 90000);
+        GameHost host = new GameHost(dir, china: true);
+        host.Run("wait 3");
+        int gold = User.getGold(), spoon = User.getSkill_spoon(true);
+        host.Run("call LevelSceneUI.OpenReward24");
+        host.Run("wait 1");
+        host.Run("call SaleChinaUI.Pay");
+        host.Run("wait 1");
+        host.Run("call SaleChinaUI.Pay");                  // again, before the panel closes
+        host.Run("wait 4");
+        Assert.Equal(gold + 20, User.getGold());
+        Assert.Equal(spoon + 2, User.getSkill_spoon(true));
+        Assert.Null(Play.Active<SaleChinaUI>());
+    }
+
+    [Fact]
     public void TheBackpackBuysABoosterWithGold()
     {
         // The China edition's mail button opens the backpack.
