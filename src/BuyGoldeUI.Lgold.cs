@@ -64,6 +64,7 @@ public class BuyGoldeUI_Lgold : MonoBehaviour
         gameObject.SetActive(true);
         adFree.SetActive(false);
         unlimitedlives.SetActive(false);
+        Pay_Btn.GetComponent<Image>().sprite = btnSprite[0];
 
         string iNum = Singleton<DataManager>.Instance.dDataBuyGold[index.ToString()]["iNum"];
         string iMoney = Singleton<DataManager>.Instance.dDataBuyGold[index.ToString()]["iMoney"];

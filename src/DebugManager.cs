@@ -16,7 +16,8 @@ public class DebugManager : MonoBehaviour {
 
 	void Start()
 	{
-		action = this;
+		if (!action)
+			action = this;
 		ShowDebugMsgBg.SetActive (false);
 	}
 

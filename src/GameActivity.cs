@@ -203,9 +203,11 @@ public class GameActivity : MonoBehaviour
                 if (newDataValue > DataManager.GetAudioNowTime())
                 {
                     DateTime now = System.DateTime.Now;
-                    // Boundaries are today at 23:00, then 23:00 tomorrow and the day after; an end
-                    // at 01:00 two days on gives 2.
+                    // Boundaries are the next 23:00 (tomorrow's once today's has passed), then 23:00
+                    // on the two days after it; before 23:00, an end at 01:00 two days on gives 2.
                     DateTime init = new DateTime(now.Year, now.Month, now.Day, 23, 0, 0);
+                    if (init < now)
+                        init = init.AddDays(1);
                     int iRes = ConvertDateTimeInt(init);
                     if (newDataValue > iRes)
                     {

@@ -23,7 +23,8 @@ public class GamePush : MonoBehaviour
 
     void Start()
     {
-        GamePush.GPUSH = this;
+        if (!GPUSH)
+            GamePush.GPUSH = this;
     }
 
     void Update()
@@ -31,13 +32,14 @@ public class GamePush : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first instance clears pending reminders and registers itself; Start then overwrites
-    /// GPUSH with whatever instance runs it.
+    /// Only the first instance clears pending reminders and registers itself; a later one is
+    /// destroyed, and its Start leaves GPUSH to the first.
     /// </summary>
     private void Awake()
     {
         if (GPUSH)
         {
+            Destroy(this);
             return;
         }
         //清理所有推送
@@ -95,9 +97,12 @@ public class GamePush : MonoBehaviour
     public void PushManager()
     {
         //本地推送 5秒  15秒  30秒
-        LocalNotificationPushAndroid("Push 测试 1！", 5);
-        LocalNotificationPushAndroid("Push 测试 2！", 15);
-        LocalNotificationPushAndroid("Push 测试 3！", 30);
+        if (Debug.isDebugBuild)
+        {
+            LocalNotificationPushAndroid("Push 测试 1！", 5);
+            LocalNotificationPushAndroid("Push 测试 2！", 15);
+            LocalNotificationPushAndroid("Push 测试 3！", 30);
+        }
 
         //体力推送
         PushPowerTip();
@@ -174,14 +179,14 @@ public class GamePush : MonoBehaviour
                         int iTempTime = iTime * 60 * 60;
 
                         // Moves back from the end by pushcondition hours; the reminder is sent
-                        // only if that moment is still ahead and its hour text matches ptime
-                        // exactly, so "2" never equals "02".
+                        // only if that moment is still ahead and its hour, unpadded as ptime
+                        // is written, matches ptime.
                         tmpTime -= iTempTime;
                         if (tmpTime > DataManager.GetAudioNowTime())
                         {
                             DateTime dt = GetTime("" + tmpTime);
 
-                            string sMTxt = dt.ToString("HH");//"11"
+                            string sMTxt = dt.Hour + string.Empty;//"2"
                             string iactivitytime = Singleton<DataManager>.Instance.dDataGamePush[(i + 1) + string.Empty]["ptime"];//2   固定推送时间
 
                             if (sMTxt == iactivitytime)

@@ -589,7 +589,7 @@ public class LevelSceneUI : MonoBehaviour
         // If the first login was more than 86400 s ago, the remainder is negative and the loop
         // never runs, so the label keeps its previous text.
         iRtime = i24 - iRtime;
-        while (iRtime >= 0)
+        while (iRtime > 0)
         {
             iRtime--;
             TimeSpan ts = new TimeSpan(0, 0, iRtime);
@@ -756,8 +756,8 @@ public class LevelSceneUI : MonoBehaviour
         if (InitGame.isChina)
         {
             TimeFull.text = "已满";
-            // This also goes on CoroutineController, so the 5-second domestic refresh loop is not
-            // tied to this component's lifetime.
+            // This also goes on CoroutineController, so the SetActive toggle below does not stop
+            // the 5-second domestic refresh loop; the loop ends once this component is destroyed.
             CoroutineController.Instance.StartCoroutine(UpdatIEtrCN());
         }
 
@@ -947,6 +947,7 @@ public class LevelSceneUI : MonoBehaviour
             if (_iLoveTime <= 0)
             {
                 b = false;
+                addStar.SetActive(Singleton<DataManager>.Instance.ChangeSceneType != EnumSceneType.GameScene);
                 StartCoroutine(UpdateViewLove());
             }
         }
@@ -1685,7 +1686,7 @@ public class LevelSceneUI : MonoBehaviour
     IEnumerator UpdatIEtrCN()
     {
         yield return new WaitForSeconds(0.1f);
-        while (true)
+        while (this)
         {
             if (InitGame.isChina)
             {

@@ -306,6 +306,7 @@ public class SettingUI : BaseUI
     {
         AndroidJavaClass jc_msgsent_plugin = new AndroidJavaClass("com.newversion.running.Skils");
         jc_msgsent_plugin.CallStatic("newMore");
+        jc_msgsent_plugin.Dispose();
     }
     #endregion
 

@@ -87,4 +87,18 @@ public class PromotionTests
             EngineHost.Output = old;
         }
     }
+
+    [Fact]
+    public void PausingSchedulesNoTestNotificationsForThePlayer()
+    {
+        GameHost host = new GameHost(Play.NewDir(), china: true);
+        host.Run("wait 3");
+        List<string> output = new List<string>();
+        Action<string> old = EngineHost.Output;
+        EngineHost.Output = output.Add;
+        host.Run("pause");
+        EngineHost.Output = old;
+        Assert.Contains(output, s => s.Contains("SetNotification("));
+        Assert.DoesNotContain(output, s => s.Contains("SetNotification(") && s.Contains("测试"));
+    }
 }
