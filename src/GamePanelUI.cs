@@ -211,7 +211,7 @@ public class GamePanelUI : BaseUI {
 			_fx_Candy4.transform.SetParent(CandySpawner.spawn.CandyParent.transform, false);
 			_fx_Candy4.transform.position = new Vector3(0, 0, 0);
 
-			// With no eligible cell the effect is dropped and the booster is not spent.
+			// With no eligible cell the effect is dropped and no piece is changed.
 			List<Vector2> Bai = GetBaiMingdan();
 			if (Bai.Count == 0)
 			{

@@ -25,11 +25,14 @@ public class BoosterTests
     static GameHost InLevel(params string[] onPlayUI) { return InLevel(false, onPlayUI); }
 
     /// <summary>As above; with videoReward, the ad service reports the PlayUI reward video watched.</summary>
-    static GameHost InLevel(bool videoReward, params string[] onPlayUI)
+    static GameHost InLevel(bool videoReward, params string[] onPlayUI) { return InLevel(5, videoReward, onPlayUI); }
+
+    /// <summary>As above, in the given level, the levels before it passed.</summary>
+    static GameHost InLevel(int level, bool videoReward, params string[] onPlayUI)
     {
-        GameHost host = ToMap(4);
+        GameHost host = ToMap(level - 1);
         foreach (int n in new[] { 1, 2, 3, 4, 5, 9, 10, 11 }) Singleton<DataManager>.Instance.SaveDBKey("DB_SkillOpen_" + n, 0);
-        host.Run("tap Level5");
+        host.Run("tap Level" + level);
         host.Run("wait 1");
         foreach (string c in onPlayUI) { host.Run(c); host.Run("wait 1"); }
         if (videoReward) PlayUI.action.ResultVideo();
@@ -170,22 +173,10 @@ public class BoosterTests
         AssertBackInPlay(host);
     }
 
-    /// <summary>A player who has passed the levels before level n and unlocked the boosters, in level n.</summary>
-    static GameHost InLevelN(int n)
-    {
-        GameHost host = ToMap(n - 1);
-        foreach (int k in new[] { 1, 2, 3, 4, 5 }) Singleton<DataManager>.Instance.SaveDBKey("DB_SkillOpen_" + k, 0);
-        host.Run("tap Level" + n);
-        host.Run("wait 1");
-        host.Run("call PlayUI.PlayGame");
-        host.Run("wait 6");
-        return host;
-    }
-
     [Fact]
     public void TheSpoonHeldFromAPieceOntoALockedOneAndReleasedThereTakesNothing()
     {
-        GameHost host = InLevelN(7);
+        GameHost host = InLevel(7, false);
         CandyObj locked = Board[2, 2];   // level 7 has a lock (T) at (2,2)
         Assert.Equal("T", TopSpawner.spawn.TopObjArray[2, 2].top.Key);
         host.Run("call GamePanelUI.spoonSkill");
@@ -201,7 +192,7 @@ public class BoosterTests
     public void TheShuffleUsedAsTheWolfsLocksLandLeavesTheBoardPlayable()
     {
         Random.InitState(4);   // a board these three moves don't win
-        GameHost host = InLevelN(4);
+        GameHost host = InLevel(4, false);
         for (int i = 0; i < 3; i++) MakeAMove(host);
         // wolfbout 3: the wolf throws its locks; the player opens the shuffle and taps a piece as they land.
         host.Run("call GamePanelUI.skill_xipai");
